@@ -638,7 +638,7 @@ namespace CyteNor
 					// The path comes from the assembly location, so the XML must be deployed next
 					// to the executable.
 					string sAssemPath = System.IO.Path.GetDirectoryName(
-						System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+						System.Reflection.Assembly.GetExecutingAssembly().Location);
 
 					m_dsCisSkoda.ReadXml(sAssemPath+"\\BHTCisSkoda.xml");
 					DataTable dtt=m_dsCisSkoda.Tables[0];
@@ -970,6 +970,7 @@ namespace CyteNor
                 {
                     DialogResult = DialogResult.OK;
                     Close();
+                    return;
                 }
                 // A batch is required only when the new-goods dialog reported one; m_bMustSarzeZb
                 // is set nowhere else.

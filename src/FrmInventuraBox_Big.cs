@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using CallWebServicesProject;
-using ELLEMEX.WindowsCE.Interop;
+using NERO.WindowsCE.Interop;
 
 namespace CyteNor
 {
@@ -642,9 +642,8 @@ namespace CyteNor
                 {
                     countSkoda = 0;
 
-                    // On Windows CE the CodeBase of the executing assembly is a file path, so its
-                    // directory is the program folder.
-                    path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                    // The directory of the executing assembly's location is the program folder.
+                    path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
                     m_dsCisSkoda.ReadXml(path + "\\BHTCisSkoda.xml");
 
                     // Tables[0] throws when the file produced no table. The catch below then
@@ -969,12 +968,12 @@ namespace CyteNor
             double pokus;
 
             // When both number and name are empty, there is no current item to save, so the form
-            // closes with OK. Execution still goes on into the checks below, because there is no
-            // return after Close.
+            // closes with OK.
             if (txtCislo.Text == "" && txtNazev.Text == "")
             {
                 this.DialogResult = DialogResult.OK;
                 Close();
+                return;
             }
             // This applies only to a new item whose product requires a batch. The flag is set in
             // NoveZbozi and cleared when a scanned expected item is accepted.

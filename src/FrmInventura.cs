@@ -1192,6 +1192,7 @@ namespace CyteNor
                         }
                     }
                 }
+                frmPoz.Dispose();
             }
             catch (Exception ex)
             {

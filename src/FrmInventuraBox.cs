@@ -934,6 +934,7 @@ namespace CyteNor
 					ClearForm();
 					m_NewZbozi=false;
 				}
+				frmKod.Dispose();
 			}
 			catch (Exception ex)
 			{

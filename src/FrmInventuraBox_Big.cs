@@ -918,6 +918,7 @@ namespace CyteNor
                     ClearForm();
                     m_NewZbozi = false;
                 }
+                dlgn.Dispose();
             }
             catch (Exception e2)
             {

@@ -810,6 +810,7 @@ namespace CyteNor
           // box.
           this.SetLastFocus();
         }
+        sp.Dispose();
 
       }
       catch (Exception ex)

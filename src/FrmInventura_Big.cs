@@ -1040,6 +1040,7 @@ namespace CyteNor
                         }
                     }
                 }
+                frmJinaPozice.Dispose();
             }
             catch (System.Exception er)
             {

@@ -117,6 +117,7 @@ namespace CyteNor
                     m_szKodZb = frmKod.szKod;
                     txtZbozi.Text = frmKod.szNazev;
                 }
+                frmKod.Dispose();
             }
             finally
             {

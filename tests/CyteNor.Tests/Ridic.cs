@@ -67,7 +67,7 @@ namespace CyteNor.Tests
                 {
                     if (chyba != null || nKrok >= aKroky.Length)
                     {
-                        if (chyba != null || ++nCekani > 20)
+                        if (chyba != null || ++nCekani > 10)
                         {
                             Vynuceno = true;
                             ZavriHorni();
@@ -81,7 +81,6 @@ namespace CyteNor.Tests
                     {
                         try
                         {
-                            System.Console.Error.WriteLine("krok na " + Horni().Name + " / " + Horni().Text);
                             krok(this);
                         }
                         catch (Exception ex)
@@ -110,8 +109,8 @@ namespace CyteNor.Tests
         private static void ZavriHorni()
         {
             Form frm = Horni();
-            FieldInfo fiText = frm.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-            System.Console.Error.WriteLine("zaviram " + frm.Name + (fiText != null ? fiText.GetValue(frm) : ""));
+            if (frm == null)
+                return;
             if (frm.Modal)
                 frm.DialogResult = DialogResult.Cancel;
             frm.Close();

@@ -171,9 +171,10 @@ namespace CyteNor.Tests
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P5_MustScanGoods_CountLockedUntilItsCodeIsScanned(string szDruh)
+        public void P5_MustScanGoods_CountLockedUntilItsCodeIsScanned_DamageCodeKept(string szDruh)
         {
             bool bZamceno = false, bPoJinem = false, bPoSvem = true;
+            string szSkoda = null;
             Ridic r = new Ridic(szDruh).Spust(
                 x => Ridic.Sken("A-01-01"),
                 x => Ridic.Sken("P1001"),
@@ -184,11 +185,18 @@ namespace CyteNor.Tests
                 x => x.Odpovez(),
                 x => bPoJinem = Ridic.Prvek<TextBox>("txtPocet").ReadOnly,
                 x => Ridic.Sken("8590001000028"),
-                x => bPoSvem = Ridic.Prvek<TextBox>("txtPocet").ReadOnly);
+                x => bPoSvem = Ridic.Prvek<TextBox>("txtPocet").ReadOnly,
+                x => Ridic.Pis("txtPocet", "5"),
+                x => Ridic.Klik("butOK"),
+                x => szSkoda = Ridic.Text("cboPoskozen"),
+                x => Ridic.Pis("txtPocet", "4"),
+                x => Ridic.Klik("butOK"));
             Assert.Equal(new[] { "Načten kód jiného zboží." }, r.Zpravy);
             Assert.True(bZamceno);
             Assert.True(bPoJinem);
             Assert.False(bPoSvem);
+            Assert.Equal("102 Promáčknutí", szSkoda);
+            Assert.Equal("1/1/10//; 1/2/5//; 1/3/4/B2026-01/102", r.Zaznamy());
         }
 
         [Theory]

@@ -13,7 +13,6 @@ namespace CyteNor
         [STAThread]
         public static void Main(string[] args)
         {
-            Application.EnableVisualStyles();
             using (Form frm = VytvorFormular(args.Length > 0 ? args[0] : "", ConfigurationManager.AppSettings))
             {
                 frm.ShowDialog();

@@ -198,8 +198,7 @@ namespace CallWebServicesProject
                     return 0;
 
                 case 8:
-                    if (Inventura(d.nIDInventura) != null)
-                        Inventura(d.nIDInventura)["Stav"] = 1;
+                    Prerus(d.nIDInventura);
                     return 0;
 
                 case 9:
@@ -414,8 +413,7 @@ namespace CallWebServicesProject
                     return 0;
 
                 case 8:
-                    if (Inventura(d.nIDInventura) != null)
-                        Inventura(d.nIDInventura)["Stav"] = 1;
+                    Prerus(d.nIDInventura);
                     return 0;
             }
             return 70;
@@ -454,9 +452,8 @@ namespace CallWebServicesProject
                 return nChybaKonec;
             v.nVystup11 = nIDInventura;
             v.aText[2] = (string)drPozice["Kod"];
-            int nHotovo = Najdi("Pozice", r => (int)r["IDInventura"] == nIDInventura && (int)r["Stav"] == 2).Count;
             int nVse = Najdi("Pozice", r => (int)r["IDInventura"] == nIDInventura).Count;
-            v.aText[1] = drInventura["Nazev"] + "\nPozice " + (nHotovo + 1) + " z " + nVse;
+            v.aText[1] = drInventura["Nazev"] + "\nPozice " + (nVse - lstPozice.Count + 1) + " z " + nVse;
             if ((int)drPozice["Kontrola"] == 1)
                 v.aText[1] += "\nNásledná kontrola";
             if ((int)drInventura["Stav"] == 1)
@@ -473,6 +470,16 @@ namespace CallWebServicesProject
         private List<DataRow> PoziceInventury(int nIDInventura)
         {
             return Najdi("Pozice", r => (int)r["IDInventura"] == nIDInventura && (int)r["Stav"] != 2);
+        }
+
+        /// <summary>
+        /// Action 8: the inventory is interrupted.
+        /// </summary>
+        private void Prerus(int nIDInventura)
+        {
+            DataRow drInventura = Inventura(nIDInventura);
+            if (drInventura != null)
+                drInventura["Stav"] = 1;
         }
 
         private DataRow Inventura(int nIDInventura)

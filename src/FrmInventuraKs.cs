@@ -147,7 +147,7 @@ namespace CyteNor
         btnJinaPozice.Enabled = false;
         // The position and pallet buttons are enabled only around focus on the position box. The
         // LostFocus check stops the "other position" button from disabling itself while it is the
-        // control being clicked.
+        // control being clicked (the form's active control before the button reports focus).
         tbxPozice.GotFocus += (s, ev) =>
         {
           btnJinaPozice.Enabled = true;
@@ -160,7 +160,7 @@ namespace CyteNor
         };
         tbxPozice.LostFocus += (s, ev) =>
         {
-          if (!btnJinaPozice.Focused)
+          if (!btnJinaPozice.Focused && ActiveControl != btnJinaPozice)
             btnJinaPozice.Enabled = false;
           btnDalsiPaleta.Enabled = true;
           btnOdstranPal.Enabled = true;

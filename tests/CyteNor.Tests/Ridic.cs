@@ -147,9 +147,14 @@ namespace CyteNor.Tests
             ((Scanner.InterfaceDevice.Scanner)Scanner.InterfaceDevice.Scanner.CreateScanner()).Nacteno(szKod);
         }
 
+        /// <summary>
+        /// A tap on a button: the focus moves to it first, as a click does, then it is clicked.
+        /// </summary>
         public static void Klik(string szTlacitko)
         {
-            Prvek<Button>(szTlacitko).PerformClick();
+            Button btn = Prvek<Button>(szTlacitko);
+            btn.Focus();
+            btn.PerformClick();
         }
 
         /// <summary>

@@ -728,9 +728,10 @@ namespace CyteNor
                 }
                 else
                 {
-                    // The server's second instruction line becomes the new expected position, and
+                    // The server's instruction lines become the new info and expected position, and
                     // the stale pallet code is cleared so a pallet scan cannot match the previous
                     // position.
+                    this.lblInfoInv.Text = szPokyn1;
                     this.txtPozice.Text = szPokyn2;
                     this.txtPozice.Focus();
                     this.txtBox.Text = "";

@@ -29,8 +29,8 @@ namespace CyteNor
 		private bool m_bDisZbozi;
 		private bool m_bMustSarzeZb = false;
 		/// <summary>
-		/// Set only by the new-goods dialog. The value 2 turns on expiry-date checks for the batch
-		/// field.
+		/// Set by the new-goods dialog until its goods are saved. The value 2 turns on expiry-date
+		/// checks for the batch field.
 		/// </summary>
 		private int m_TypSberuKodu = 0;
 		private FrmInventura m_frmInventura;
@@ -246,7 +246,7 @@ namespace CyteNor
 			this.butBox.Name = "butBox";
 			this.butBox.Size = new System.Drawing.Size(3, 22);
 			this.butBox.TabIndex = 12;
-			this.butBox.Text = "&3 Box";
+			this.butBox.Text = "3 Box";
 			this.butBox.Visible = false;
 			this.butBox.Click += new System.EventHandler(this.butBox_Click);
 			this.butBox.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.but_KeyPress);
@@ -884,7 +884,8 @@ namespace CyteNor
 
 		/// <summary>
 		/// Opens the new-goods dialog. The scanner handler is removed for the dialog's lifetime, so
-		/// scans go only to the dialog. It is restored in finally, even when the dialog throws.
+		/// scans go only to the dialog. It is restored in finally, with the bar that the dialog
+		/// turns off, even when the dialog throws.
 		/// </summary>
 		private void NoveZbozi()
 		{
@@ -949,6 +950,7 @@ namespace CyteNor
 			finally
 			{
 				RegisterEventScanner();
+				_scanner.EnableBar();
 			}
 		}
 
@@ -973,8 +975,8 @@ namespace CyteNor
                     Close();
                     return;
                 }
-                // A batch is required only when the new-goods dialog reported one; m_bMustSarzeZb
-                // is set nowhere else.
+                // A batch is required only when the new-goods dialog reported one, until those
+                // goods are saved.
                 if (m_bMustSarzeZb)
                 {
                     if (txtSarze.Text.Length == 0)
@@ -1563,9 +1565,11 @@ namespace CyteNor
                             }
                             else txtPocet.Focus();
 
-                            // Only this path resets m_NewZbozi after a successful save. Later
-                            // saves then go through mode 4 again.
+                            // Only this path resets the new-goods state after a successful save.
+                            // Later saves then go through mode 4 again, without the batch rules.
                             m_NewZbozi = false;
+                            m_bMustSarzeZb = false;
+                            m_TypSberuKodu = 0;
                         }
                         else
                         {
@@ -1705,7 +1709,7 @@ namespace CyteNor
 
 		/// <summary>
 		/// Ends the box with mode 8. This is the only call that sends 2 as the fifth argument. It
-		/// needs a valid count first, and an empty count field fails the check.
+		/// needs a valid count first; an empty count field counts as 0.
 		/// </summary>
 		protected virtual void butStorno_Click(object sender, System.EventArgs e)
 		{
@@ -1734,11 +1738,11 @@ namespace CyteNor
 
 			try
 			{
-				// IsDouble returns true for an empty string, but Double.Parse then throws, so an
-				// empty count reaches the catch and its message.
+				// IsDouble returns true for an empty string, which is taken as 0; a malformed count
+				// such as "1.2.3" makes Double.Parse throw and reaches the catch and its message.
 				if(IsDouble(txtPocet.Text))
 				{
-					dPocetKusu = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+					dPocetKusu = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
 				}
 				else
 				{
@@ -1837,7 +1841,7 @@ namespace CyteNor
 			{
 				if(IsDouble(txtPocet.Text))
 				{
-					dPocetKusu = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+					dPocetKusu = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
 				}
 				else
 				{
@@ -2093,7 +2097,7 @@ namespace CyteNor
 			{
 				if(IsDouble(txtPocet.Text))
 				{
-					dPocetKusu = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+					dPocetKusu = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
 				}
 				else
 				{

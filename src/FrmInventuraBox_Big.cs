@@ -870,7 +870,8 @@ namespace CyteNor
         #region combo
         /// <summary>
         /// The form's scanner handler is detached while FormKod_Big is open, so scans go only to
-        /// that dialog. The finally block reattaches it even if the dialog throws.
+        /// that dialog. The finally block reattaches it, with the bar that the dialog turns off,
+        /// even if the dialog throws.
         /// </summary>
         private void NoveZbozi()
         {
@@ -929,6 +930,7 @@ namespace CyteNor
             finally
             {
                 RegisterEventScanner();
+                _scanner.EnableBar();
             }
         }
         
@@ -977,7 +979,8 @@ namespace CyteNor
                 return;
             }
             // This applies only to a new item whose product requires a batch. The flag is set in
-            // NoveZbozi and cleared when a scanned expected item is accepted.
+            // NoveZbozi and cleared when the new item is saved or a scanned expected item is
+            // accepted.
             if (m_bMustSarzeZb == true)
             {
                 if (txtSarze.Text.Length == 0)
@@ -1492,8 +1495,10 @@ namespace CyteNor
                             txtPocet.Focus();
 
                         // The new item has been stored, so later saves go back to the
-                        // expected-item path.
+                        // expected-item path, without its batch rules.
                         m_NewZbozi = false;
+                        m_bMustSarzeZb = false;
+                        m_TypSberuKodu = 0;
                     }
                     else if (eturn == 75)
                     {
@@ -1636,7 +1641,7 @@ namespace CyteNor
             try
             {
                 if (IsDouble(txtPocet.Text) == true) {
-                    pokus = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+                    pokus = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
                 } else {
                     System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                     return;
@@ -1744,7 +1749,7 @@ namespace CyteNor
             try
             {
                 if (IsDouble(txtPocet.Text) == true) {
-                    pokus = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+                    pokus = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
                 } else {
                     System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                     return;
@@ -2010,7 +2015,7 @@ namespace CyteNor
             try
             {
                 if (IsDouble(txtPocet.Text) == true) {
-                    pokus = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+                    pokus = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
                 } else {
                     System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                     return;

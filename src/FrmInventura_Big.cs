@@ -739,6 +739,7 @@ namespace CyteNor
             }
             else
             {
+                lblInfoInv.Text = szOutNazev;
                 txtPozice.Text = szOutPozice;
                 txtPozice.Focus();
                 txtBox.Text = "";

@@ -202,13 +202,14 @@ namespace CyteNor.Tests
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P6_NewGoodsByTypedCode_SavedWithItsBatch(string szDruh)
+        public void P6_NewGoodsByKey3AndTypedCode_SavedWithItsBatch_ThenListedGoodsWithoutOne(string szDruh)
         {
             string szZbozi = null;
             Ridic r = new Ridic(szDruh).Spust(
                 x => Ridic.Sken("A-01-01"),
                 x => Ridic.Sken("P1001"),
-                x => Ridic.Klik("butNovy"),
+                x => Ridic.Prvek<Button>("butDalsi").Focus(),
+                x => Ridic.Klavesa('3'),
                 x => Ridic.Pis("txtKod", "100600"),
                 x => Ridic.Klik("butOK"),
                 x => szZbozi = Ridic.Text("txtCislo") + " " + Ridic.Text("txtNazev") + " " + Ridic.Text("txtKod"),
@@ -216,10 +217,31 @@ namespace CyteNor.Tests
                 x => Ridic.Klik("butOK"),
                 x => x.Odpovez(),
                 x => Ridic.Pis("txtSarze", "B77"),
+                x => Ridic.Klik("butOK"),
+                x => Ridic.Pis("txtPocet", "10"),
                 x => Ridic.Klik("butOK"));
             Assert.Equal("100600 Tmel akrylový 8590001000066", szZbozi);
             Assert.Equal(new[] { "U daného zboží je nutné zadat sarži." }, r.Zpravy);
-            Assert.Equal("1/8/3/B77/", r.Zaznamy());
+            Assert.Equal("1/8/3/B77/; 1/1/10//", r.Zaznamy());
+        }
+
+        [Theory]
+        [InlineData("")]
+        [InlineData("big")]
+        public void P6_NewGoods_ScansReachThePalletScreenAfterTheCodeScreen(string szDruh)
+        {
+            Ridic r = new Ridic(szDruh).Spust(
+                x => Ridic.Sken("A-01-01"),
+                x => Ridic.Sken("P1001"),
+                x => Ridic.Klik("butNovy"),
+                x => Ridic.Pis("txtKod", "100600"),
+                x => Ridic.Klik("butOK"),
+                x => Ridic.Pis("txtPocet", "3"),
+                x => Ridic.Prvek<TextBox>("txtSarze").Focus(),
+                x => Ridic.Sken("T-77"),
+                x => Ridic.Klik("butOK"));
+            Assert.Empty(r.Zpravy);
+            Assert.Equal("1/8/3/T-77/", r.Zaznamy());
         }
 
         [Theory]
@@ -290,13 +312,12 @@ namespace CyteNor.Tests
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P7_NextGoodsPutsItLast_NotFoundMarksIt_BothReload(string szDruh)
+        public void P7_NextGoodsPutsItLast_NotFoundMarksMustScanGoods_BothReload_CountEmpty(string szDruh)
         {
             string szPoDalsim = null, szPoNenalezenem = null;
             Ridic r = new Ridic(szDruh).Spust(
                 x => Ridic.Sken("A-01-01"),
                 x => Ridic.Sken("P1001"),
-                x => Ridic.Pis("txtPocet", "1"),
                 x => Ridic.Stiskni('2'),
                 x => szPoDalsim = Ridic.Text("txtCislo"),
                 x => Ridic.Stiskni('4'),
@@ -311,13 +332,12 @@ namespace CyteNor.Tests
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P8_InterruptOnThePalletScreen_GoesBackToThePosition(string szDruh)
+        public void P8_InterruptOnThePalletScreen_CountEmpty_GoesBackToThePosition(string szDruh)
         {
             string szObrazovka = null;
             Ridic r = new Ridic(szDruh).Spust(
                 x => Ridic.Sken("A-01-01"),
                 x => Ridic.Sken("P1001"),
-                x => Ridic.Pis("txtPocet", "0"),
                 x => Ridic.Stiskni('0'),
                 x => szObrazovka = Ridic.Horni().Name);
             Assert.Empty(r.Zpravy);
@@ -346,18 +366,19 @@ namespace CyteNor.Tests
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P10_NextPosition_OnlyOnYes(string szDruh)
+        public void P10_NextPosition_OnlyOnYes_WithItsInfo(string szDruh)
         {
-            string szPoNe = null, szPoAno = null;
+            string szPoNe = null, szPoAno = null, szInfo = null;
             Ridic r = new Ridic(szDruh).Spust(
                 x => Ridic.Klik("butPozice"),
                 x => x.Odpovez(DialogResult.No),
                 x => szPoNe = Ridic.Text("txtPozice"),
                 x => Ridic.Klik("butPozice"),
                 x => x.Odpovez(DialogResult.Yes),
-                x => szPoAno = Ridic.Text("txtPozice"));
+                x => { szPoAno = Ridic.Text("txtPozice"); szInfo = Ridic.Text("lblInfoInv"); });
             Assert.Equal("A-01-01", szPoNe);
             Assert.Equal("A-01-02", szPoAno);
+            Assert.Contains("Následná kontrola", szInfo);
             Assert.Equal("1", r.Stav("Pozice", "A-01-01"));
         }
 

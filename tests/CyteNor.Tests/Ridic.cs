@@ -158,6 +158,20 @@ namespace CyteNor.Tests
         }
 
         /// <summary>
+        /// A key pressed on the focused control, through the form's own key processing: the
+        /// character message goes first to the pre-processing (mnemonics among it), then, when
+        /// that leaves it, to the control itself.
+        /// </summary>
+        public static void Klavesa(char cKlavesa)
+        {
+            Control ctl = Horni().ActiveControl;
+            Message msg = Message.Create(ctl.Handle, 0x0102, (IntPtr)cKlavesa, IntPtr.Zero);
+            if (ctl.PreProcessControlMessage(ref msg) != PreProcessControlState.MessageProcessed)
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
+                               .Invoke(ctl, new object[] { msg });
+        }
+
+        /// <summary>
         /// A key pressed on a control of the top form (the form itself when no name is given).
         /// </summary>
         public static void Stiskni(char cKlavesa, string szPrvek = null)

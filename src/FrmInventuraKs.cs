@@ -332,10 +332,8 @@ namespace CyteNor
           }
           else if (tbxPaleta.Focused)
           {
-            tbxPaleta.Text = e.ScannerCode;
-
-            // This validates the pallet at the current position. The code sent must stay the same
-            // as the one just written into tbxPaleta, because later goods and removal calls send
+            // This validates the pallet at the current position. Only a code the service accepts
+            // is written into tbxPaleta, because later goods and removal calls send
             // tbxPaleta.Text.
             wsTerminal.WebServiceTerminal.BHTInventuraBoxKs(nIDUser,
               nIDBht,
@@ -388,6 +386,7 @@ namespace CyteNor
             }
             else
             {
+              tbxPaleta.Text = e.ScannerCode;
               lblInfoInv.Text = szInfo1;
               tbxZboziCislo.Focus();
             }

@@ -255,18 +255,18 @@ namespace CyteNor
                     sKodTemp += sKodKontrola.Substring(i, 1);
             }
 
-            wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser, frmInventura.nIDBht,
-                                                                frmInventura.nIDTask, 6, 1, frmInventura.m_nIDInventura,
-                                                                frmInventura.szPozice, frmInventura.szBox, "", 0,
-                                                                "", "", sKodTemp, "", 0, 0,
-                                                                0, 0, 0, 0,
-                                                                ref sStav, ref sIDWaveHead, ref sWaveHead, ref sCisOrderItem, ref sIDZbozi,
-                                                                ref sKod, ref sNazevOrderItem, ref nIDSklad, ref sKodLogi, ref nTypKodu,
-                                                                ref nKontrSpotr, ref nKontrMinTrv, ref nMnozMereni_Des, ref nMnozMereni, ref dcMnozstvi,
-                                                                ref dcKontrSpotr, ref dcKontrMinTrv, ref dcMnozMereni, ref nErrNum);
-
             try
             {
+                wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser, frmInventura.nIDBht,
+                                                                    frmInventura.nIDTask, 6, 1, frmInventura.m_nIDInventura,
+                                                                    frmInventura.szPozice, frmInventura.szBox, "", 0,
+                                                                    "", "", sKodTemp, "", 0, 0,
+                                                                    0, 0, 0, 0,
+                                                                    ref sStav, ref sIDWaveHead, ref sWaveHead, ref sCisOrderItem, ref sIDZbozi,
+                                                                    ref sKod, ref sNazevOrderItem, ref nIDSklad, ref sKodLogi, ref nTypKodu,
+                                                                    ref nKontrSpotr, ref nKontrMinTrv, ref nMnozMereni_Des, ref nMnozMereni, ref dcMnozstvi,
+                                                                    ref dcKontrSpotr, ref dcKontrMinTrv, ref dcMnozMereni, ref nErrNum);
+
                 // Focus is not moved back here. The dialog simply stays open.
                 if (nErrNum != 0)
                 {

@@ -88,6 +88,7 @@ namespace CyteNor
             this.txtPozice.ReadOnly = true;
             this.txtPozice.Size = new System.Drawing.Size(160, 23);
             this.txtPozice.TabIndex = 4;
+            this.txtPozice.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.but_KeyPress);
             // 
             // label6
             // 
@@ -704,38 +705,46 @@ namespace CyteNor
             nPocetPaliet = 0;
             nKod = 0;
 
-            this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 13, 1, this.m_nIDInventura, this.txtPozice.Text, "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
-                                   , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox
-                                   , ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
-                                   , ref nRet);
-
-            if (nRet != 0)
+            try
             {
-                MessageBox.Show(this.cisChyba.GetErrText(nRet));
-
-            }
-            else
-            {
-                this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 9, 1, this.m_nIDInventura, this.txtPozice.Text, "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
-                                        , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox, ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
-                                        , ref nRet);
+                this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 13, 1, this.m_nIDInventura, this.txtPozice.Text, "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
+                                       , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox
+                                       , ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
+                                       , ref nRet);
 
                 if (nRet != 0)
                 {
                     MessageBox.Show(this.cisChyba.GetErrText(nRet));
-                    this.txtPozice.Focus();
-                    return;
+
                 }
                 else
                 {
-                    // The server's instruction lines become the new info and expected position, and
-                    // the stale pallet code is cleared so a pallet scan cannot match the previous
-                    // position.
-                    this.lblInfoInv.Text = szPokyn1;
-                    this.txtPozice.Text = szPokyn2;
-                    this.txtPozice.Focus();
-                    this.txtBox.Text = "";
+                    this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 9, 1, this.m_nIDInventura, this.txtPozice.Text, "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
+                                            , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox, ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
+                                            , ref nRet);
+
+                    if (nRet != 0)
+                    {
+                        MessageBox.Show(this.cisChyba.GetErrText(nRet));
+                        this.txtPozice.Focus();
+                        return;
+                    }
+                    else
+                    {
+                        // The server's instruction lines become the new info and expected position, and
+                        // the stale pallet code is cleared so a pallet scan cannot match the previous
+                        // position.
+                        this.lblInfoInv.Text = szPokyn1;
+                        this.txtPozice.Text = szPokyn2;
+                        this.txtPozice.Focus();
+                        this.txtBox.Text = "";
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
             }
         }
 
@@ -788,30 +797,38 @@ namespace CyteNor
                 nPocetPaliet = 0;
                 nKod = 0;
 
-                this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 14, 1, this.m_nIDInventura, "", this.txtBox.Text, "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
-                                        , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox, ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
-                                        , ref nRet);
-
-                if (nRet != 0)
+                try
                 {
-                    MessageBox.Show(this.cisChyba.GetErrText(nRet));
-                }
-                else
-                {
-                    this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 2, 1, this.m_nIDInventura, this.txtPozice.Text, "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
-                            , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox, ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
-                            , ref nRet);
+                    this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 14, 1, this.m_nIDInventura, "", this.txtBox.Text, "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
+                                            , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox, ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
+                                            , ref nRet);
 
                     if (nRet != 0)
                     {
                         MessageBox.Show(this.cisChyba.GetErrText(nRet));
-                        this.txtPozice.Focus();
                     }
                     else
                     {
-                        this.txtBox.Text = szPokyn2;
-                        this.txtBox.Focus();
+                        this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 2, 1, this.m_nIDInventura, this.txtPozice.Text, "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
+                                , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox, ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
+                                , ref nRet);
+
+                        if (nRet != 0)
+                        {
+                            MessageBox.Show(this.cisChyba.GetErrText(nRet));
+                            this.txtPozice.Focus();
+                        }
+                        else
+                        {
+                            this.txtBox.Text = szPokyn2;
+                            this.txtBox.Focus();
+                        }
                     }
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
+                    MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
                 }
             }
             else
@@ -864,33 +881,41 @@ namespace CyteNor
             nKod = 0;
 
 
-            this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 8, 2, this.m_nIDInventura, "", "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
-                    , ref szPokyn1
-                    , ref szPokyn2
-                    , ref szPokyn3
-                    , ref szPokyn4
-                    , ref szPokyn5
-                    , ref szPokyn6
-                    , ref szPokyn7
-                    , ref nIDInventura
-                    , ref szJinaPoz
-                    , ref nKodPoz
-                    , ref nCisloBox
-                    , ref nKodStavutoc
-                    , ref nPocetBalik
-                    , ref fPocVB
-                    , ref nPocetKontrol
-                    , ref nPotvrMnozVB
-                    , ref nPocetPaliet
-                    , ref nKod
-                    , ref nRet);
-
-            if (nRet != 0)
+            try
             {
-                MessageBox.Show(this.cisChyba.GetErrText(nRet));
+                this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 8, 2, this.m_nIDInventura, "", "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
+                        , ref szPokyn1
+                        , ref szPokyn2
+                        , ref szPokyn3
+                        , ref szPokyn4
+                        , ref szPokyn5
+                        , ref szPokyn6
+                        , ref szPokyn7
+                        , ref nIDInventura
+                        , ref szJinaPoz
+                        , ref nKodPoz
+                        , ref nCisloBox
+                        , ref nKodStavutoc
+                        , ref nPocetBalik
+                        , ref fPocVB
+                        , ref nPocetKontrol
+                        , ref nPotvrMnozVB
+                        , ref nPocetPaliet
+                        , ref nKod
+                        , ref nRet);
+
+                if (nRet != 0)
+                {
+                    MessageBox.Show(this.cisChyba.GetErrText(nRet));
+                }
+                else
+                    this.DialogResult = DialogResult.OK;
             }
-            else
-                this.DialogResult = DialogResult.OK;
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+            }
         }
 
         /// <summary>
@@ -949,37 +974,44 @@ namespace CyteNor
             nPocetPaliet = 0;
             nKod = 0;
 
-            this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 16, 1, this.m_nIDInventura, this.txtPozice.Text, this.txtBox.Text, "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
-                            , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox
-                            , ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
-                            , ref nRet);
-
-            if (nRet != 0)
+            try
             {
-                MessageBox.Show(this.cisChyba.GetErrText(nRet));
-            }
-            else
-            {
-                this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 9, 1, this.m_nIDInventura, this.txtPozice.Text, this.txtBox.Text, "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
-                                , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox, ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
+                this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 16, 1, this.m_nIDInventura, this.txtPozice.Text, this.txtBox.Text, "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
+                                , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox
+                                , ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
                                 , ref nRet);
 
                 if (nRet != 0)
                 {
-                    if (nRet == 76)
-                    {
-                        MessageBox.Show(this.cisChyba.GetErrText(nRet));
-
-                        // The cancel call sends the local nIDInventura, i.e. the value written
-                        // back by the previous call, not m_nIDInventura.
-                        this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 10, 1, nIDInventura, "", "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
+                    MessageBox.Show(this.cisChyba.GetErrText(nRet));
+                }
+                else
+                {
+                    this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 9, 1, this.m_nIDInventura, this.txtPozice.Text, this.txtBox.Text, "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
                                     , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox, ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
                                     , ref nRet);
 
-                        if (nRet == 0 || nRet == 76)
+                    if (nRet != 0)
+                    {
+                        if (nRet == 76)
                         {
-                            this.DialogResult = DialogResult.OK;
-                            Close();
+                            MessageBox.Show(this.cisChyba.GetErrText(nRet));
+
+                            // The cancel call sends the local nIDInventura, i.e. the value written
+                            // back by the previous call, not m_nIDInventura.
+                            this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 10, 1, nIDInventura, "", "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0
+                                        , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox, ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
+                                        , ref nRet);
+
+                            if (nRet == 0 || nRet == 76)
+                            {
+                                this.DialogResult = DialogResult.OK;
+                                Close();
+                            }
+                            else
+                            {
+                                MessageBox.Show(this.cisChyba.GetErrText(nRet));
+                            }
                         }
                         else
                         {
@@ -988,19 +1020,20 @@ namespace CyteNor
                     }
                     else
                     {
-                        MessageBox.Show(this.cisChyba.GetErrText(nRet));
+                        // On success the instruction label and the expected position are replaced and
+                        // the pallet field is cleared, so the next scan is again checked as a
+                        // position.
+                        this.lblInfoInv.Text = szPokyn1;
+                        this.txtPozice.Text = szPokyn2;
+                        this.txtBox.Text = "";
+                        this.txtPozice.Focus();
                     }
                 }
-                else
-                {
-                    // On success the instruction label and the expected position are replaced and
-                    // the pallet field is cleared, so the next scan is again checked as a
-                    // position.
-                    this.lblInfoInv.Text = szPokyn1;
-                    this.txtPozice.Text = szPokyn2;
-                    this.txtBox.Text = "";
-                    this.txtPozice.Focus();
-                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
             }
         }
 

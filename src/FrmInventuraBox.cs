@@ -444,6 +444,7 @@ namespace CyteNor
 					e.Handled = true;
 					break;
 				case '3':
+					if(m_bDisZbozi) break;
 					butNovy.Focus();
 					butNovy_Click(this,e);
 					e.Handled = true;
@@ -481,7 +482,7 @@ namespace CyteNor
 			FillComboSkoda();
 
 			// When bDisZbozi is set before the form is shown, adding new goods from this screen is
-			// hidden. The '3' key still reaches butNovy_Click through SetKey.
+			// hidden, and SetKey ignores the '3' key.
 			if(m_bDisZbozi) butNovy.Visible=false;
 
 			CtiZbozi();
@@ -1036,11 +1037,10 @@ namespace CyteNor
                     {
                         if (IsDouble(txtPocet.Text))
                         {
-                            // Parsing uses the device's current culture. If that culture uses a
-                            // decimal comma, "1.5" is parsed differently or throws, and the catch
-                            // below then reports it as a bad count.
+                            // Parsing uses the invariant culture, so the dot that IsDouble lets
+                            // through is the decimal point whatever the device's culture.
                             nPocetKusu = Double.Parse(txtPocet.Text,
-                                System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+                                System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                         }
                         else
                         {
@@ -1303,7 +1303,8 @@ namespace CyteNor
                         else
                         {
                             // Error 74 from mode 4 asks the user first. Only a Yes answer goes on
-                            // to the mode 5 save, and No leaves the form unchanged.
+                            // to the mode 5 save, and No leaves the form unchanged. Any other
+                            // error is shown.
                             if (nErr == 74)
                             {
                                 result = MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr), "Inventura boxu", buttons, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
@@ -1497,6 +1498,10 @@ namespace CyteNor
                                         }
                                     }
                                 }
+                            }
+                            else
+                            {
+                                MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                             }
                         }
                     }
@@ -1700,6 +1705,12 @@ namespace CyteNor
                     }
                 }
             }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!",
+                    "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+            }
             finally
             {
                 // The scan trigger is re-enabled on every exit, including the early returns above.
@@ -1742,7 +1753,7 @@ namespace CyteNor
 				// such as "1.2.3" makes Double.Parse throw and reaches the catch and its message.
 				if(IsDouble(txtPocet.Text))
 				{
-					dPocetKusu = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+					dPocetKusu = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
 				}
 				else
 				{
@@ -1756,57 +1767,66 @@ namespace CyteNor
 				return;
 			}
 
-			wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser, 
-															frmInventura.nIDBht, 
-															frmInventura.nIDTask, 
-															8, 
-															2, 
-															frmInventura.m_nIDInventura,
-															frmInventura.szPozice, 
-															frmInventura.szBox, 
-															txtCislo.Text, 
-															dPocetKusu, 
-															txtSarze.Text, 
-															cboPoskozen.Text.Length > 0 ? cboPoskozen.Text.Substring(0, 3) : "", 
-															txtKod.Text,
-															"",
-															0,
-															0, 
-															0, 
-															0, 
-															0,
-															0,
-                                                            ref szInfo,
-															ref szPozice, 
-															ref szDatSber, 
-															ref szCislo, 
-															ref szSarze, 
-															ref szKod, 
-															ref szNazev, 
-															ref nTypSber,
-                                                            ref szPoskozen,
-															ref nCarKod,
-                                                            ref nBoxAct,
-															ref nIDZbozi,
-                                                            ref nIDCarKod,
-															ref dPocetAkt,
-															ref nThov, 
-															ref nIDSkNast,
-															ref nIDSklad, 
-															ref nIDZboziAkt,
-															ref nErr);
+			try
+			{
+				wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser, 
+																frmInventura.nIDBht, 
+																frmInventura.nIDTask, 
+																8, 
+																2, 
+																frmInventura.m_nIDInventura,
+																frmInventura.szPozice, 
+																frmInventura.szBox, 
+																txtCislo.Text, 
+																dPocetKusu, 
+																txtSarze.Text, 
+																cboPoskozen.Text.Length > 0 ? cboPoskozen.Text.Substring(0, 3) : "", 
+																txtKod.Text,
+																"",
+																0,
+																0, 
+																0, 
+																0, 
+																0,
+																0,
+	                                                            ref szInfo,
+																ref szPozice, 
+																ref szDatSber, 
+																ref szCislo, 
+																ref szSarze, 
+																ref szKod, 
+																ref szNazev, 
+																ref nTypSber,
+	                                                            ref szPoskozen,
+																ref nCarKod,
+	                                                            ref nBoxAct,
+																ref nIDZbozi,
+	                                                            ref nIDCarKod,
+																ref dPocetAkt,
+																ref nThov, 
+																ref nIDSkNast,
+																ref nIDSklad, 
+																ref nIDZboziAkt,
+																ref nErr);
 
-			// The form closes with OK only when the service accepts the request. On an error the
-			// form stays open.
-			if(nErr!=0)
-			{
-				MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
+				// The form closes with OK only when the service accepts the request. On an error the
+				// form stays open.
+				if(nErr!=0)
+				{
+					MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
+				}
+				else
+				{
+					butOK.Focus();
+					DialogResult = DialogResult.OK;
+					Close();
+				}
 			}
-			else
+			catch (Exception ex)
 			{
-				butOK.Focus();
-				DialogResult = DialogResult.OK;
-				Close();
+				MessageBox.Show(ex.Message);
+				MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", 
+					"CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button2);
 			}
 		}
 
@@ -1841,7 +1861,7 @@ namespace CyteNor
 			{
 				if(IsDouble(txtPocet.Text))
 				{
-					dPocetKusu = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+					dPocetKusu = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
 				}
 				else
 				{
@@ -1855,53 +1875,62 @@ namespace CyteNor
 				return;
 			}
 
-			wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser, 
-															frmInventura.nIDBht, 
-															frmInventura.nIDTask, 
-															15, 
-															1, 
-															frmInventura.m_nIDInventura,
-															frmInventura.szPozice, 
-															frmInventura.szBox, 
-															txtCislo.Text, 
-															dPocetKusu, 
-															txtSarze.Text, 
-															cboPoskozen.Text.Length > 0 ? cboPoskozen.Text.Substring(0, 3) : "", 
-															txtKod.Text,
-															"",
-															0,
-															0, 
-															0, 
-															0, 
-															0,
-															0,
-                                                            ref szInfo,
-															ref szPozice, 
-															ref szDatSber, 
-															ref szCislo, 
-															ref szSarze, 
-															ref szKod, 
-															ref szNazev, 
-															ref nTypSber,
-                                                            ref szPoskozen,
-															ref nCarKod,
-                                                            ref nBoxAct,
-															ref nIDZbozi,
-                                                            ref nIDCarKod,
-															ref dPocetAkt,
-															ref nThov, 
-															ref nIDSkNast,
-															ref nIDSklad, 
-															ref nIDZboziAkt,
-															ref nErr);
+			try
+			{
+				wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser, 
+																frmInventura.nIDBht, 
+																frmInventura.nIDTask, 
+																15, 
+																1, 
+																frmInventura.m_nIDInventura,
+																frmInventura.szPozice, 
+																frmInventura.szBox, 
+																txtCislo.Text, 
+																dPocetKusu, 
+																txtSarze.Text, 
+																cboPoskozen.Text.Length > 0 ? cboPoskozen.Text.Substring(0, 3) : "", 
+																txtKod.Text,
+																"",
+																0,
+																0, 
+																0, 
+																0, 
+																0,
+																0,
+	                                                            ref szInfo,
+																ref szPozice, 
+																ref szDatSber, 
+																ref szCislo, 
+																ref szSarze, 
+																ref szKod, 
+																ref szNazev, 
+																ref nTypSber,
+	                                                            ref szPoskozen,
+																ref nCarKod,
+	                                                            ref nBoxAct,
+																ref nIDZbozi,
+	                                                            ref nIDCarKod,
+																ref dPocetAkt,
+																ref nThov, 
+																ref nIDSkNast,
+																ref nIDSklad, 
+																ref nIDZboziAkt,
+																ref nErr);
 
-			if(nErr!=0)
-			{
-				MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
+				if(nErr!=0)
+				{
+					MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
+				}
+				else
+				{
+					CtiZbozi();
+				}
 			}
-			else
+			catch (Exception ex)
 			{
-				CtiZbozi();
+				MessageBox.Show(ex.Message);
+				MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", 
+					"CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button2);
 			}
 
 		}
@@ -1942,7 +1971,7 @@ namespace CyteNor
 			{
 				if(IsDouble(txtPocet.Text))
 				{
-					dPocetKusu = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+					dPocetKusu = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
 				}
 				else
 				{
@@ -2097,7 +2126,7 @@ namespace CyteNor
 			{
 				if(IsDouble(txtPocet.Text))
 				{
-					dPocetKusu = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+					dPocetKusu = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
 				}
 				else
 				{
@@ -2111,54 +2140,63 @@ namespace CyteNor
 				return;
 			}
 
-			// settime nastaveni box na neexistujici zbozi
-			wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser, 
-															frmInventura.nIDBht, 
-															frmInventura.nIDTask, 
-															16, 
-															2, 
-															frmInventura.m_nIDInventura,
-															frmInventura.szPozice, 
-															frmInventura.szBox, 
-															txtCislo.Text, 
-															dPocetKusu, 
-															txtSarze.Text, 
-															cboPoskozen.Text.Length > 0 ? cboPoskozen.Text.Substring(0, 3) : "", 
-															txtKod.Text,
-															"",
-															0,
-															0, 
-															0, 
-															0, 
-															0,
-															0,
-                                                            ref szInfo,
-															ref szPozice, 
-															ref szDatSber, 
-															ref szCislo, 
-															ref szSarze, 
-															ref szKod, 
-															ref szNazev, 
-															ref nTypSber,
-                                                            ref szPoskozen,
-															ref nCarKod,
-                                                            ref nBoxAct,
-															ref nIDZbozi,
-                                                            ref nIDCarKod,
-															ref dPocetAkt,
-															ref nThov, 
-															ref nIDSkNast,
-															ref nIDSklad, 
-															ref nIDZboziAkt,
-															ref nErr);
+			try
+			{
+				// settime nastaveni box na neexistujici zbozi
+				wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser, 
+																frmInventura.nIDBht, 
+																frmInventura.nIDTask, 
+																16, 
+																2, 
+																frmInventura.m_nIDInventura,
+																frmInventura.szPozice, 
+																frmInventura.szBox, 
+																txtCislo.Text, 
+																dPocetKusu, 
+																txtSarze.Text, 
+																cboPoskozen.Text.Length > 0 ? cboPoskozen.Text.Substring(0, 3) : "", 
+																txtKod.Text,
+																"",
+																0,
+																0, 
+																0, 
+																0, 
+																0,
+																0,
+	                                                            ref szInfo,
+																ref szPozice, 
+																ref szDatSber, 
+																ref szCislo, 
+																ref szSarze, 
+																ref szKod, 
+																ref szNazev, 
+																ref nTypSber,
+	                                                            ref szPoskozen,
+																ref nCarKod,
+	                                                            ref nBoxAct,
+																ref nIDZbozi,
+	                                                            ref nIDCarKod,
+																ref dPocetAkt,
+																ref nThov, 
+																ref nIDSkNast,
+																ref nIDSklad, 
+																ref nIDZboziAkt,
+																ref nErr);
 
-			if(nErr!=0)
-			{
-				MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
+				if(nErr!=0)
+				{
+					MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
+				}
+				else
+				{
+					CtiZbozi();
+				}
 			}
-			else
+			catch (Exception ex)
 			{
-				CtiZbozi();
+				MessageBox.Show(ex.Message);
+				MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", 
+					"CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button2);
 			}
 		}
 
@@ -2175,7 +2213,8 @@ namespace CyteNor
 		/// <summary>
 		/// Checks an expiry date typed or scanned into the batch field. It returns true when the
 		/// date is valid, and also when the text is null or empty. Every rejected form shows the
-		/// same message and returns false, so callers only need to refocus the field.
+		/// same message and returns false, so callers only need to refocus the field. A date part
+		/// that is not a number is read as 0, which the month check or the DateTime rejects.
 		/// </summary>
 		private bool backExpirace(string szText)
 		{
@@ -2203,11 +2242,11 @@ namespace CyteNor
 						string szYear=szTmpDate.Substring(0,2);
 						// Years are always taken as 20yy, so "99" becomes 2099, never 1999.
 						szYear="20"+szYear;
-						int nYear=Convert.ToInt32(szYear);
+						int.TryParse(szYear, out int nYear);
 						string szMonth=szTmpDate.Substring(2,2);
 						string szDay=szTmpDate.Substring(4,2);
-						int nMonth=Convert.ToInt32(szMonth);
-						int nDay=Convert.ToInt32(szDay);
+						int.TryParse(szMonth, out int nMonth);
+						int.TryParse(szDay, out int nDay);
 
 						// Month 0 and months above 12 are rejected here. The day is checked by the
 						// DateTime constructor below, so "240230" (30 February) ends in the catch.
@@ -2248,11 +2287,11 @@ namespace CyteNor
 						}
 						string szYear=szTmpDate.Substring(0,2);
 						szYear="20"+szYear;
-						int nYear=Convert.ToInt32(szYear);
+						int.TryParse(szYear, out int nYear);
 						string szMonth=szTmpDate.Substring(2,2);
 						string szDay=szTmpDate.Substring(4,2);
-						int nMonth=Convert.ToInt32(szMonth);
-						int nDay=Convert.ToInt32(szDay);
+						int.TryParse(szMonth, out int nMonth);
+						int.TryParse(szDay, out int nDay);
 
 						if(nMonth!=0 && nMonth<13)
 						{
@@ -2290,11 +2329,11 @@ namespace CyteNor
 
 				string szYear=szText.Substring(0,2);
 				szYear="20"+szYear;
-				int nYear=Convert.ToInt32(szYear);
+				int.TryParse(szYear, out int nYear);
 				string szMonth=szText.Substring(2,2);
 				string szDay=szText.Substring(4,2);
-				int nMonth=Convert.ToInt32(szMonth);
-				int nDay=Convert.ToInt32(szDay);
+				int.TryParse(szMonth, out int nMonth);
+				int.TryParse(szDay, out int nDay);
 
 				if(nMonth!=0 && nMonth<13)
 				{

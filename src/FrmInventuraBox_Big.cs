@@ -428,6 +428,7 @@ namespace CyteNor
                     e.Handled = true;
                     break;
                 case '3':
+                    if (m_bDisZbozi) break;
                     butNovy.Focus();
                     butNovy_Click(this, e);
                     e.Handled = true;
@@ -471,8 +472,8 @@ namespace CyteNor
             m_dsCisSkoda = new System.Data.DataSet();
             FillComboSkoda();
 
-            // When bDisZbozi is set, adding unknown items is hidden. The '3' key still calls the
-            // handler through SetKey.
+            // When bDisZbozi is set, adding unknown items is hidden, and SetKey ignores the '3'
+            // key.
             if (m_bDisZbozi)
                 butNovy.Visible = false;
 
@@ -1037,9 +1038,9 @@ namespace CyteNor
                     // "1.2.3" passes IsDouble and then fails in Parse, and the catch below turns
                     // that into the same "enter the count correctly" message.
                     if (IsDouble(txtPocet.Text) == true) {
-                        // Parsing uses the current culture. A culture whose decimal separator is
-                        // not '.' may read the typed dot differently from what the worker meant.
-                        pokus = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+                        // Parsing uses the invariant culture, so the typed dot is the decimal
+                        // point whatever the device's culture.
+                        pokus = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                     } else {
                         System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                         return;
@@ -1090,7 +1091,7 @@ namespace CyteNor
                                                                     ref nTimeHour,
                                                                     ref eturn);
                     // Operation 5 runs only if 4 succeeded. When 4 returns 74, the worker is asked
-                    // first, and 5 runs only on Yes.
+                    // first, and 5 runs only on Yes. Any other error is shown.
                     if (eturn == 0)
                     {
                         wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
@@ -1436,6 +1437,10 @@ namespace CyteNor
                             }
                         }
                     }
+                    else
+                    {
+                        MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                    }
                 }
                 else
                 {
@@ -1641,7 +1646,7 @@ namespace CyteNor
             try
             {
                 if (IsDouble(txtPocet.Text) == true) {
-                    pokus = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+                    pokus = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 } else {
                     System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                     return;
@@ -1674,53 +1679,61 @@ namespace CyteNor
             nTimeMinute = 0;
             nTimeHour = 0;
 
-            // Cancel uses operation 8 with 2 in the second mode argument, as "not found" does. The
-            // other calls pass 1. The count must still be valid, or the cancel is refused.
-            wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
-                                                             frmInventura.nIDBht,
-                                                             frmInventura.nIDTask,
-                                                             8, //Storno
-                                                             2,
-                                                             frmInventura.m_nIDInventura,
-                                                             frmInventura.szPozice,
-                                                             frmInventura.szBox,
-                                                             txtCislo.Text,
-                                                             pokus,
-                                                             txtSarze.Text,
-                                                             (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
-                                                             txtKod.Text,
-                                                             "",
-                                                             0, 0, 0, 0, 0, 0,
-                                                             ref szLblText,
-                                                             ref szPozice,
-                                                             ref szCisloZboziKod,
-                                                             ref szCislo,
-                                                             ref szSarze,
-                                                             ref szKod,
-                                                             ref szNazev,
-                                                             ref nPom,
-                                                             ref szSkoda,
-                                                             ref nCarKod,
-                                                             ref TypKodu,
-                                                             ref reqTime,
-                                                             ref actTime,
-                                                             ref TimeTotal,
-                                                             ref nPercent,
-                                                             ref nTimeSec,
-                                                             ref nTimeMinute,
-                                                             ref nTimeHour,
-                                                             ref eturn);
-            // The form closes only if the service accepts the cancel. On an error the worker stays
-            // on this screen.
-            if (eturn != 0)
+            try
             {
-                MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                // Cancel uses operation 8 with 2 in the second mode argument, as "not found" does. The
+                // other calls pass 1. The count must still be valid, or the cancel is refused.
+                wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
+                                                                 frmInventura.nIDBht,
+                                                                 frmInventura.nIDTask,
+                                                                 8, //Storno
+                                                                 2,
+                                                                 frmInventura.m_nIDInventura,
+                                                                 frmInventura.szPozice,
+                                                                 frmInventura.szBox,
+                                                                 txtCislo.Text,
+                                                                 pokus,
+                                                                 txtSarze.Text,
+                                                                 (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
+                                                                 txtKod.Text,
+                                                                 "",
+                                                                 0, 0, 0, 0, 0, 0,
+                                                                 ref szLblText,
+                                                                 ref szPozice,
+                                                                 ref szCisloZboziKod,
+                                                                 ref szCislo,
+                                                                 ref szSarze,
+                                                                 ref szKod,
+                                                                 ref szNazev,
+                                                                 ref nPom,
+                                                                 ref szSkoda,
+                                                                 ref nCarKod,
+                                                                 ref TypKodu,
+                                                                 ref reqTime,
+                                                                 ref actTime,
+                                                                 ref TimeTotal,
+                                                                 ref nPercent,
+                                                                 ref nTimeSec,
+                                                                 ref nTimeMinute,
+                                                                 ref nTimeHour,
+                                                                 ref eturn);
+                // The form closes only if the service accepts the cancel. On an error the worker stays
+                // on this screen.
+                if (eturn != 0)
+                {
+                    MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                }
+                else
+                {
+                    this.DialogResult = DialogResult.OK;
+                    Close();
+                }            
             }
-            else
+            catch (Exception e2)
             {
-                this.DialogResult = DialogResult.OK;
-                Close();
-            }            
+                System.Windows.Forms.MessageBox.Show(e2.Message);
+                System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+            }
         }
         
         private void butDalsi_Click(object sender, System.EventArgs e)
@@ -1749,7 +1762,7 @@ namespace CyteNor
             try
             {
                 if (IsDouble(txtPocet.Text) == true) {
-                    pokus = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+                    pokus = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 } else {
                     System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                     return;
@@ -1781,50 +1794,58 @@ namespace CyteNor
             nTimeMinute = 0;
             nTimeHour = 0;
 
-            // Operation 15 skips to the next item. On success, CtiZbozi reloads the screen from
-            // the service instead of using the values returned here.
-            wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
-                                                             frmInventura.nIDBht,
-                                                             frmInventura.nIDTask,
-                                                             15, //dalsi
-                                                             1,
-                                                             frmInventura.m_nIDInventura,
-                                                             frmInventura.szPozice,
-                                                             frmInventura.szBox,
-                                                             txtCislo.Text,
-                                                             pokus,
-                                                             txtSarze.Text,
-                                                             (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
-                                                             txtKod.Text,
-                                                             "",
-                                                             0, 0, 0, 0, 0, 0,
-                                                             ref szLblText,
-                                                             ref szPozice,
-                                                             ref szCisloZboziKod,
-                                                             ref szCislo,
-                                                             ref szSarze,
-                                                             ref szKod,
-                                                             ref szNazev,
-                                                             ref nPom,
-                                                             ref szSkoda,
-                                                             ref nCarKod,
-                                                             ref TypKodu,
-                                                             ref reqTime,
-                                                             ref actTime,
-                                                             ref TimeTotal,
-                                                             ref nPercent,
-                                                             ref nTimeSec,
-                                                             ref nTimeMinute,
-                                                             ref nTimeHour,
-                                                             ref eturn);
-            if (eturn != 0)
+            try
             {
-                MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                // Operation 15 skips to the next item. On success, CtiZbozi reloads the screen from
+                // the service instead of using the values returned here.
+                wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
+                                                                 frmInventura.nIDBht,
+                                                                 frmInventura.nIDTask,
+                                                                 15, //dalsi
+                                                                 1,
+                                                                 frmInventura.m_nIDInventura,
+                                                                 frmInventura.szPozice,
+                                                                 frmInventura.szBox,
+                                                                 txtCislo.Text,
+                                                                 pokus,
+                                                                 txtSarze.Text,
+                                                                 (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
+                                                                 txtKod.Text,
+                                                                 "",
+                                                                 0, 0, 0, 0, 0, 0,
+                                                                 ref szLblText,
+                                                                 ref szPozice,
+                                                                 ref szCisloZboziKod,
+                                                                 ref szCislo,
+                                                                 ref szSarze,
+                                                                 ref szKod,
+                                                                 ref szNazev,
+                                                                 ref nPom,
+                                                                 ref szSkoda,
+                                                                 ref nCarKod,
+                                                                 ref TypKodu,
+                                                                 ref reqTime,
+                                                                 ref actTime,
+                                                                 ref TimeTotal,
+                                                                 ref nPercent,
+                                                                 ref nTimeSec,
+                                                                 ref nTimeMinute,
+                                                                 ref nTimeHour,
+                                                                 ref eturn);
+                if (eturn != 0)
+                {
+                    MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                }
+                else
+                {
+                    CtiZbozi();
+                }                      
             }
-            else
+            catch (Exception e2)
             {
-                CtiZbozi();
-            }                      
+                System.Windows.Forms.MessageBox.Show(e2.Message);
+                System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+            }
         }
 
         protected virtual void butNovy_Click(object sender, System.EventArgs e)
@@ -1858,7 +1879,7 @@ namespace CyteNor
             try
             {
                 if (IsDouble(txtPocet.Text) == true) {
-                    pokus = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+                    pokus = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 } else {
                     System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                     return;
@@ -2015,7 +2036,7 @@ namespace CyteNor
             try
             {
                 if (IsDouble(txtPocet.Text) == true) {
-                    pokus = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+                    pokus = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 } else {
                     System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                     return;
@@ -2047,49 +2068,57 @@ namespace CyteNor
             nTimeMinute = 0;
             nTimeHour = 0;
 
-            // Operation 16 marks the current item as not found. The current count, batch and
-            // damage are sent with it. On success the next item is read through CtiZbozi.
-            wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
-                                                             frmInventura.nIDBht,
-                                                             frmInventura.nIDTask,
-                                                             16, //neni zbozi
-                                                             2,
-                                                             frmInventura.m_nIDInventura,
-                                                             frmInventura.szPozice,
-                                                             frmInventura.szBox,
-                                                             txtCislo.Text,
-                                                             pokus,
-                                                             txtSarze.Text,
-                                                             (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
-                                                             txtKod.Text,
-                                                             "",
-                                                             0, 0, 0, 0, 0, 0,
-                                                             ref szLblText,
-                                                             ref szPozice,
-                                                             ref szCisloZboziKod,
-                                                             ref szCislo,
-                                                             ref szSarze,
-                                                             ref szKod,
-                                                             ref szNazev,
-                                                             ref nPom,
-                                                             ref szSkoda,
-                                                             ref nCarKod,
-                                                             ref TypKodu,
-                                                             ref reqTime,
-                                                             ref actTime,
-                                                             ref TimeTotal,
-                                                             ref nPercent,
-                                                             ref nTimeSec,
-                                                             ref nTimeMinute,
-                                                             ref nTimeHour,
-                                                             ref eturn);
-            if (eturn != 0)
+            try
             {
-                MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));                
+                // Operation 16 marks the current item as not found. The current count, batch and
+                // damage are sent with it. On success the next item is read through CtiZbozi.
+                wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
+                                                                 frmInventura.nIDBht,
+                                                                 frmInventura.nIDTask,
+                                                                 16, //neni zbozi
+                                                                 2,
+                                                                 frmInventura.m_nIDInventura,
+                                                                 frmInventura.szPozice,
+                                                                 frmInventura.szBox,
+                                                                 txtCislo.Text,
+                                                                 pokus,
+                                                                 txtSarze.Text,
+                                                                 (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
+                                                                 txtKod.Text,
+                                                                 "",
+                                                                 0, 0, 0, 0, 0, 0,
+                                                                 ref szLblText,
+                                                                 ref szPozice,
+                                                                 ref szCisloZboziKod,
+                                                                 ref szCislo,
+                                                                 ref szSarze,
+                                                                 ref szKod,
+                                                                 ref szNazev,
+                                                                 ref nPom,
+                                                                 ref szSkoda,
+                                                                 ref nCarKod,
+                                                                 ref TypKodu,
+                                                                 ref reqTime,
+                                                                 ref actTime,
+                                                                 ref TimeTotal,
+                                                                 ref nPercent,
+                                                                 ref nTimeSec,
+                                                                 ref nTimeMinute,
+                                                                 ref nTimeHour,
+                                                                 ref eturn);
+                if (eturn != 0)
+                {
+                    MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));                
+                }
+                else
+                {
+                    CtiZbozi();
+                }
             }
-            else
+            catch (Exception e2)
             {
-                CtiZbozi();
+                System.Windows.Forms.MessageBox.Show(e2.Message);
+                System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
             }
         }
 
@@ -2114,7 +2143,8 @@ namespace CyteNor
         /// <summary>
         /// This returns true when the text holds a usable expiry date or is empty. On any format
         /// problem it shows a message and returns false. Callers must keep focus on txtSarze when
-        /// it returns false, because the message has already been shown.
+        /// it returns false, because the message has already been shown. A date part that is not
+        /// a number is read as 0, which the month check or the DateTime rejects.
         /// </summary>
         private bool backExpirace(string szText)
         {
@@ -2154,11 +2184,11 @@ namespace CyteNor
                         // The two-digit year is always read as 20YY, so "99" becomes 2099 and
                         // never 1999.
                         rok = "20" + rok;
-                        iRok = Convert.ToInt32(rok);
+                        int.TryParse(rok, out iRok);
                         mesic = szVstup.Substring(2, 2);
                         den = szVstup.Substring(4, 2);
-                        iMesic = Convert.ToInt32(mesic);
-                        iDen = Convert.ToInt32(den);
+                        int.TryParse(mesic, out iMesic);
+                        int.TryParse(den, out iDen);
                         // The month is range-checked by hand. The day is left to the DateTime
                         // constructor, which throws for a day outside the month. Both failures
                         // show the same message and return false.
@@ -2184,8 +2214,8 @@ namespace CyteNor
                     {
                         // A text that starts with "02" must have at least 24 characters. The date
                         // is the six characters from index 18 onward, in YYMMDD form. It is then
-                        // checked exactly as in the "15" branch.
-                        szVstup = szText.Substring(18, 6);
+                        // checked exactly as in the "15" branch; a shorter text gives "".
+                        szVstup = szText.Length >= 24 ? szText.Substring(18, 6) : "";
                         if (szVstup.Length != 6)
                         {
                             MessageBox.Show("Špatný fotmát datumu expirace. Zadejte znovu.");
@@ -2193,11 +2223,11 @@ namespace CyteNor
                         }
                         rok = szVstup.Substring(0, 2);
                         rok = "20" + rok;
-                        iRok = Convert.ToInt32(rok);
+                        int.TryParse(rok, out iRok);
                         mesic = szVstup.Substring(2, 2);
                         den = szVstup.Substring(4, 2);
-                        iMesic = Convert.ToInt32(mesic);
-                        iDen = Convert.ToInt32(den);
+                        int.TryParse(mesic, out iMesic);
+                        int.TryParse(den, out iDen);
                         if (iMesic > 0 && iMesic < 13)
                         {
                             try
@@ -2235,11 +2265,11 @@ namespace CyteNor
                 }
                 rok = szText.Substring(0, 2);
                 rok = "20" + rok;
-                iRok = Convert.ToInt32(rok);
+                int.TryParse(rok, out iRok);
                 mesic = szText.Substring(2, 2);
                 den = szText.Substring(4, 2);
-                iMesic = Convert.ToInt32(mesic);
-                iDen = Convert.ToInt32(den);
+                int.TryParse(mesic, out iMesic);
+                int.TryParse(den, out iDen);
                 if (iMesic > 0 && iMesic < 13)
                 {
                     try

@@ -86,6 +86,7 @@ namespace CyteNor
             this.txtPozice.ReadOnly = true;
             this.txtPozice.Size = new System.Drawing.Size(390, 31);
             this.txtPozice.TabIndex = 4;
+            this.txtPozice.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.but_KeyPress);
             // 
             // label6
             // 
@@ -718,31 +719,41 @@ namespace CyteNor
             int nOutIDPol = 0;
             double fOutPocet = 0;
 
-            // Action 13 postpones the position and action 9 then fetches the next one. The second
-            // call runs only if the first returned 0.
-            wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 13, 1, m_nIDInventura, txtPozice.Text, "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
-                ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
-                ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
-            if (nRetCode != 0)
+            try
             {
-                System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
-                return;
-            }
+                // Action 13 postpones the position and action 9 then fetches the next one. The second
+                // call runs only if the first returned 0.
+                wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 13, 1, m_nIDInventura, txtPozice.Text, "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
+                    ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
+                    ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
+                if (nRetCode != 0)
+                {
+                    System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
+                    return;
+                }
 
-            wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 9, 1, m_nIDInventura, txtPozice.Text, "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
-                ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
-                ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
-            if (nRetCode != 0)
-            {
-                System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
-                txtPozice.Focus();
+                wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 9, 1, m_nIDInventura, txtPozice.Text, "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
+                    ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
+                    ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
+                if (nRetCode != 0)
+                {
+                    System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
+                    txtPozice.Focus();
+                }
+                else
+                {
+                    lblInfoInv.Text = szOutNazev;
+                    txtPozice.Text = szOutPozice;
+                    txtPozice.Focus();
+                    txtBox.Text = "";
+                }
             }
-            else
+            catch (System.Exception er)
             {
-                lblInfoInv.Text = szOutNazev;
-                txtPozice.Text = szOutPozice;
-                txtPozice.Focus();
-                txtBox.Text = "";
+                System.Windows.Forms.MessageBox.Show(er.Message);
+                System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!",
+                       "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning,
+                       System.Windows.Forms.MessageBoxDefaultButton.Button2);
             }
         }
 
@@ -766,30 +777,40 @@ namespace CyteNor
                 int nOutIDPol = 0;
                 double fOutPocet = 0;
 
-                // Action 14 is sent with the pallet number and no position; action 2 then asks for
-                // the pallet again for the same position, whose number replaces the text in the
-                // pallet box.
-                wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 14, 1, m_nIDInventura, "", txtBox.Text, "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
-                    ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
-                    ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
-                if (nRetCode != 0)
+                try
                 {
-                    System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
-                    return;
-                }
+                    // Action 14 is sent with the pallet number and no position; action 2 then asks for
+                    // the pallet again for the same position, whose number replaces the text in the
+                    // pallet box.
+                    wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 14, 1, m_nIDInventura, "", txtBox.Text, "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
+                        ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
+                        ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
+                    if (nRetCode != 0)
+                    {
+                        System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
+                        return;
+                    }
 
-                wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 2, 1, m_nIDInventura, txtPozice.Text, "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
-                    ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
-                    ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
-                if (nRetCode != 0)
-                {
-                    System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
-                    txtPozice.Focus();
+                    wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 2, 1, m_nIDInventura, txtPozice.Text, "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
+                        ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
+                        ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
+                    if (nRetCode != 0)
+                    {
+                        System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
+                        txtPozice.Focus();
+                    }
+                    else
+                    {
+                        txtBox.Text = szOutCislo;
+                        txtBox.Focus();
+                    }
                 }
-                else
+                catch (System.Exception er)
                 {
-                    txtBox.Text = szOutCislo;
-                    txtBox.Focus();
+                    System.Windows.Forms.MessageBox.Show(er.Message);
+                    System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!",
+                           "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning,
+                           System.Windows.Forms.MessageBoxDefaultButton.Button2);
                 }
             }
             else
@@ -814,19 +835,29 @@ namespace CyteNor
             int nOutIDPol = 0;
             double fOutPocet = 0;
 
-            // Action 8 with 2 as the fifth argument interrupts the count. Setting DialogResult
-            // closes a modal form; if the form was not shown with ShowDialog it stays open.
-            wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 8, 2, m_nIDInventura, "", "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
-                ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
-                ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
-            if (nRetCode != 0)
+            try
             {
-                System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
-                return;
+                // Action 8 with 2 as the fifth argument interrupts the count. Setting DialogResult
+                // closes a modal form; if the form was not shown with ShowDialog it stays open.
+                wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 8, 2, m_nIDInventura, "", "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
+                    ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
+                    ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
+                if (nRetCode != 0)
+                {
+                    System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
+                    return;
+                }
+                else
+                {
+                    this.DialogResult = System.Windows.Forms.DialogResult.OK;
+                }
             }
-            else
+            catch (System.Exception er)
             {
-                this.DialogResult = System.Windows.Forms.DialogResult.OK;
+                System.Windows.Forms.MessageBox.Show(er.Message);
+                System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!",
+                       "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning,
+                       System.Windows.Forms.MessageBoxDefaultButton.Button2);
             }
         }
 
@@ -859,49 +890,62 @@ namespace CyteNor
             int nOutIDPol = 0;
             double fOutPocet = 0;
 
-            // Action 16 reports the pallet missing; action 9 then fetches the next position.
-            wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 16, 1, m_nIDInventura, txtPozice.Text, txtBox.Text, "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
-                ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
-                ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
-            if (nRetCode != 0)
+            try
             {
+                // Action 16 reports the pallet missing; action 9 then fetches the next position.
+                wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 16, 1, m_nIDInventura, txtPozice.Text, txtBox.Text, "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
+                    ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
+                    ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
+                if (nRetCode != 0)
+                {
+                    System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
+                    return;
+                }
+
+                wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 9, 1, m_nIDInventura, txtPozice.Text, txtBox.Text, "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
+                    ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
+                    ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
+                // Return code 0 loads the next position, 76 falls through to the message and the
+                // follow-up call with action 10, and any other error is shown.
+                if (nRetCode != 0 && nRetCode != 76)
+                {
+                    System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
+                    return;
+                }
+                if (nRetCode != 76)
+                {
+                    lblInfoInv.Text = szOutNazev;
+                    txtPozice.Text = szOutPozice;
+                    txtBox.Text = "";
+                    txtPozice.Focus();
+                    return;
+                }
+
                 System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
-                return;
-            }
 
-            wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 9, 1, m_nIDInventura, txtPozice.Text, txtBox.Text, "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
-                ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
-                ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
-            // Only return code 76 falls through to the message and the follow-up call with action
-            // 10; any other result, including a non-zero error other than 76, takes this branch
-            // and loads whatever the out parameters hold, which may still be the values from the
-            // action 16 call.
-            if (nRetCode != 76)
+                // Action 10 is sent with nOutIDInv as returned by the preceding call, not with
+                // m_nIDInventura.
+                wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 10, 1, nOutIDInv, "", "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
+                    ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
+                    ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
+                // Here 76 counts as success as well as 0, so the form still closes with OK when the
+                // follow-up call returns 76 again.
+                if (nRetCode != 0 && nRetCode != 76)
+                {
+                    System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
+                    return;
+                }
+
+                this.DialogResult = System.Windows.Forms.DialogResult.OK;
+                this.Close();
+            }
+            catch (System.Exception er)
             {
-                lblInfoInv.Text = szOutNazev;
-                txtPozice.Text = szOutPozice;
-                txtBox.Text = "";
-                txtPozice.Focus();
-                return;
+                System.Windows.Forms.MessageBox.Show(er.Message);
+                System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!",
+                       "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning,
+                       System.Windows.Forms.MessageBoxDefaultButton.Button2);
             }
-
-            System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
-
-            // Action 10 is sent with nOutIDInv as returned by the preceding call, not with
-            // m_nIDInventura.
-            wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 10, 1, nOutIDInv, "", "", "", 0, "", "", "", "", 0, 0, 0, 0, 0, 0,
-                ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
-                ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
-            // Here 76 counts as success as well as 0, so the form still closes with OK when the
-            // follow-up call returns 76 again.
-            if (nRetCode != 0 && nRetCode != 76)
-            {
-                System.Windows.Forms.MessageBox.Show(cisChyba.GetErrText(nRetCode));
-                return;
-            }
-
-            this.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.Close();
         }
 
         private void btnJinaPozice_Click(object sender, System.EventArgs e)

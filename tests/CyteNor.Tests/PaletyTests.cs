@@ -13,6 +13,16 @@ namespace CyteNor.Tests
         private const string Text74 = "Počet se liší od evidovaného. Uložit přesto?";
         private const string Text75 = "Zboží je evidováno na jiné paletě. Přesunout ho na tuto paletu?";
         private const string SpatnyPocet = "Musíte zadat správně počet.";
+        private const string BezSignalu = "Nelze otevřít dialog složit zásilku, protože není signál!!";
+        private const string SpatnaExpirace = "Špatný fotmát datumu expirace. Zadejte znovu.";
+
+        /// <summary>
+        /// How many times the lost connection was reported.
+        /// </summary>
+        private static int BezSignaluKrat(Ridic r, string szText = BezSignalu)
+        {
+            return r.Zpravy.FindAll(z => z == szText).Count;
+        }
 
         /// <summary>
         /// Sample data with the pallet inventory's first positions done (all but A-02-02 when
@@ -105,6 +115,27 @@ namespace CyteNor.Tests
             Assert.Empty(r.Zpravy);
             Assert.Equal("100201", szCislo);
             Assert.Equal("1/1/10//", r.Zaznamy());
+        }
+
+        /// <summary>
+        /// The small screen's save; the large one's has no catch for a lost connection.
+        /// </summary>
+        [Fact]
+        public void P4_ConnectionLostOnSave_IsReported_CountKept()
+        {
+            string szPocet = null;
+            Ridic r = new Ridic("").Spust(
+                x => Ridic.Sken("A-01-01"),
+                x => Ridic.Sken("P1001"),
+                x => Ridic.Pis("txtPocet", "10"),
+                x => x.Spojeni(false),
+                x => Ridic.Klik("butOK"),
+                x => x.Odpovez(),
+                x => x.Odpovez(),
+                x => szPocet = Ridic.Text("txtPocet"));
+            Assert.Equal(1, BezSignaluKrat(r));
+            Assert.Equal("10", szPocet);
+            Assert.Equal("", r.Zaznamy());
         }
 
         [Theory]
@@ -247,7 +278,7 @@ namespace CyteNor.Tests
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P6_NewGoodsByScan_ExpiryDateCheckedBeforeSaving(string szDruh)
+        public void P6_NewGoodsByScan_ExpiryDateCheckedBeforeSaving_LettersAndShortCodesRefused(string szDruh)
         {
             string szNazev = null;
             Ridic r = new Ridic(szDruh).Spust(
@@ -260,10 +291,16 @@ namespace CyteNor.Tests
                 x => Ridic.Pis("txtSarze", "261399"),
                 x => Ridic.Klik("butOK"),
                 x => x.Odpovez(),
+                x => Ridic.Pis("txtSarze", "26AB31"),
+                x => Ridic.Klik("butOK"),
+                x => x.Odpovez(),
+                x => Ridic.Pis("txtSarze", "0212345678901"),
+                x => Ridic.Klik("butOK"),
+                x => x.Odpovez(),
                 x => Ridic.Pis("txtSarze", "271231"),
                 x => Ridic.Klik("butOK"));
             Assert.Equal("Silikon 300 ml", szNazev);
-            Assert.Equal(new[] { "Špatný fotmát datumu expirace. Zadejte znovu." }, r.Zpravy);
+            Assert.Equal(new[] { SpatnaExpirace, SpatnaExpirace, SpatnaExpirace }, r.Zpravy);
             Assert.Equal("1/9/2/271231/", r.Zaznamy());
         }
 
@@ -293,7 +330,7 @@ namespace CyteNor.Tests
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P6_UnknownCodeIsRefused_CancelClearsTheScreen(string szDruh)
+        public void P6_UnknownCodeIsRefused_LostConnectionReported_CancelClearsTheScreen(string szDruh)
         {
             string szPoStornu = null;
             Ridic r = new Ridic(szDruh).Spust(
@@ -303,16 +340,23 @@ namespace CyteNor.Tests
                 x => Ridic.Pis("txtKod", "999999"),
                 x => Ridic.Klik("butOK"),
                 x => x.Odpovez(),
+                x => x.Spojeni(false),
+                x => Ridic.Klik("butOK"),
+                x => x.Odpovez(),
+                x => x.Odpovez(),
+                x => x.Spojeni(true),
                 x => Ridic.Klik("butStorno"),
                 x => szPoStornu = Ridic.Text("txtCislo") + Ridic.Text("txtNazev") + Ridic.Text("txtKod"));
-            Assert.Equal(new[] { "Neznámé zboží." }, r.Zpravy);
+            Assert.Equal("Neznámé zboží.", r.Zpravy[0]);
+            Assert.Equal(3, r.Zpravy.Count);
+            Assert.Equal(1, BezSignaluKrat(r, "Nelze otevřít dialog složení zásilky, protože není signál!!"));
             Assert.Equal("", szPoStornu);
         }
 
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P7_NextGoodsPutsItLast_NotFoundMarksMustScanGoods_BothReload_CountEmpty(string szDruh)
+        public void P7_NextGoodsPutsItLast_NotFoundMarksMustScanGoods_BothReload_CountEmpty_LostConnectionReported(string szDruh)
         {
             string szPoDalsim = null, szPoNenalezenem = null;
             Ridic r = new Ridic(szDruh).Spust(
@@ -321,8 +365,16 @@ namespace CyteNor.Tests
                 x => Ridic.Stiskni('2'),
                 x => szPoDalsim = Ridic.Text("txtCislo"),
                 x => Ridic.Stiskni('4'),
-                x => szPoNenalezenem = Ridic.Text("txtCislo"));
-            Assert.Empty(r.Zpravy);
+                x => szPoNenalezenem = Ridic.Text("txtCislo"),
+                x => x.Spojeni(false),
+                x => Ridic.Stiskni('2'),
+                x => x.Odpovez(),
+                x => x.Odpovez(),
+                x => Ridic.Stiskni('4'),
+                x => x.Odpovez(),
+                x => x.Odpovez());
+            Assert.Equal(2, BezSignaluKrat(r));
+            Assert.Equal(4, r.Zpravy.Count);
             Assert.Equal("100201", szPoDalsim);
             Assert.Equal("100300", szPoNenalezenem);
             Assert.Equal("4", r.Data("Polozka").Rows[0]["Poradi"]);
@@ -332,15 +384,21 @@ namespace CyteNor.Tests
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P8_InterruptOnThePalletScreen_CountEmpty_GoesBackToThePosition(string szDruh)
+        public void P8_InterruptOnThePalletScreen_CountEmpty_GoesBackToThePosition_LostConnectionReported(string szDruh)
         {
             string szObrazovka = null;
             Ridic r = new Ridic(szDruh).Spust(
                 x => Ridic.Sken("A-01-01"),
                 x => Ridic.Sken("P1001"),
+                x => x.Spojeni(false),
+                x => Ridic.Stiskni('0'),
+                x => x.Odpovez(),
+                x => x.Odpovez(),
+                x => x.Spojeni(true),
                 x => Ridic.Stiskni('0'),
                 x => szObrazovka = Ridic.Horni().Name);
-            Assert.Empty(r.Zpravy);
+            Assert.Equal(1, BezSignaluKrat(r));
+            Assert.Equal(2, r.Zpravy.Count);
             Assert.Equal(szDruh == "big" ? "FrmInventura_Big" : "FrmInventura", szObrazovka);
             Assert.Equal("1", r.Data("Inventura").Rows[0]["Stav"]);
         }
@@ -348,17 +406,23 @@ namespace CyteNor.Tests
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P9_NextPallet_ThenNoneLeftAtThePosition(string szDruh)
+        public void P9_NextPallet_ThenNoneLeftAtThePosition_LostConnectionReported(string szDruh)
         {
             string szDalsi = null;
             Ridic r = new Ridic(szDruh).Spust(
                 x => Ridic.Sken("A-01-01"),
+                x => x.Spojeni(false),
+                x => Ridic.Klik("butBox"),
+                x => x.Odpovez(),
+                x => x.Odpovez(),
+                x => x.Spojeni(true),
                 x => Ridic.Klik("butBox"),
                 x => szDalsi = Ridic.Text("txtBox"),
                 x => Ridic.Klik("butBox"),
                 x => x.Odpovez());
             Assert.Equal("P1002", szDalsi);
-            Assert.Equal(new[] { "Na pozici už není žádná další paleta." }, r.Zpravy);
+            Assert.Equal(1, BezSignaluKrat(r));
+            Assert.Equal("Na pozici už není žádná další paleta.", r.Zpravy[2]);
             Assert.Equal("1", r.Stav("Paleta", "P1002"));
             Assert.Equal("2", r.Stav("Pozice", "A-01-01"));
         }
@@ -366,18 +430,26 @@ namespace CyteNor.Tests
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P10_NextPosition_OnlyOnYes_WithItsInfo(string szDruh)
+        public void P10_NextPosition_OnlyOnYes_WithItsInfo_LostConnectionReported(string szDruh)
         {
-            string szPoNe = null, szPoAno = null, szInfo = null;
+            string szPoNe = null, szPoAno = null, szInfo = null, szBezSpojeni = null;
             Ridic r = new Ridic(szDruh).Spust(
                 x => Ridic.Klik("butPozice"),
                 x => x.Odpovez(DialogResult.No),
                 x => szPoNe = Ridic.Text("txtPozice"),
                 x => Ridic.Klik("butPozice"),
                 x => x.Odpovez(DialogResult.Yes),
-                x => { szPoAno = Ridic.Text("txtPozice"); szInfo = Ridic.Text("lblInfoInv"); });
+                x => { szPoAno = Ridic.Text("txtPozice"); szInfo = Ridic.Text("lblInfoInv"); },
+                x => x.Spojeni(false),
+                x => Ridic.Klik("butPozice"),
+                x => x.Odpovez(DialogResult.Yes),
+                x => x.Odpovez(),
+                x => x.Odpovez(),
+                x => szBezSpojeni = Ridic.Text("txtPozice"));
             Assert.Equal("A-01-01", szPoNe);
             Assert.Equal("A-01-02", szPoAno);
+            Assert.Equal("A-01-02", szBezSpojeni);
+            Assert.Equal(1, BezSignaluKrat(r));
             Assert.Contains("Následná kontrola", szInfo);
             Assert.Equal("1", r.Stav("Pozice", "A-01-01"));
         }
@@ -385,12 +457,18 @@ namespace CyteNor.Tests
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P11_MissingPallet_NextPositionIsAFollowUpCheckWithoutNewGoods(string szDruh)
+        public void P11_MissingPallet_NextPositionIsAFollowUpCheckWithoutNewGoods_LostConnectionReported(string szDruh)
         {
             string szPozice = null, szInfo = null;
             bool bNoveZbozi = true;
             Ridic r = new Ridic(szDruh).Uprav("(<Kod>P1002</Kod><Stav>)0", "${1}1").Spust(
                 x => Ridic.Sken("A-01-01"),
+                x => x.Spojeni(false),
+                x => Ridic.Klik("butNenalezen"),
+                x => x.Odpovez(DialogResult.Yes),
+                x => x.Odpovez(),
+                x => x.Odpovez(),
+                x => x.Spojeni(true),
                 x => Ridic.Klik("butNenalezen"),
                 x => x.Odpovez(DialogResult.Yes),
                 x => { szPozice = Ridic.Text("txtPozice"); szInfo = Ridic.Text("lblInfoInv"); },
@@ -400,6 +478,7 @@ namespace CyteNor.Tests
             Assert.Equal("A-01-02", szPozice);
             Assert.Contains("Následná kontrola", szInfo);
             Assert.False(bNoveZbozi);
+            Assert.Equal(1, BezSignaluKrat(r));
             Assert.Equal("2", r.Stav("Paleta", "P1001"));
         }
 
@@ -463,14 +542,20 @@ namespace CyteNor.Tests
         [Theory]
         [InlineData("")]
         [InlineData("big")]
-        public void P13_Interrupt_ClosesAndTheNextStartResumes(string szDruh)
+        public void P13_Interrupt_LostConnectionReported_ClosesAndTheNextStartResumes(string szDruh)
         {
             string szPozice = null, szInfo = null;
             Ridic r = new Ridic(szDruh).Spust(
                 x => Ridic.Klik("butPozice"),
                 x => x.Odpovez(DialogResult.Yes),
+                x => x.Spojeni(false),
+                x => Ridic.Klik("butPrerusit"),
+                x => x.Odpovez(),
+                x => x.Odpovez(),
+                x => x.Spojeni(true),
                 x => Ridic.Klik("butPrerusit"));
             Assert.False(r.Vynuceno);
+            Assert.Equal(1, BezSignaluKrat(r));
             r.Spust(x => { szPozice = Ridic.Text("txtPozice"); szInfo = Ridic.Text("lblInfoInv"); });
             Assert.Equal("A-01-02", szPozice);
             Assert.Contains("Pokračování přerušené inventury", szInfo);

@@ -24,6 +24,7 @@ namespace CyteNor.Tests
         public bool Vynuceno;
         private readonly string m_szDruh;
         private readonly string m_szSluzba;
+        private object m_sluzba;
 
         public Ridic(string szDruh)
         {
@@ -198,6 +199,19 @@ namespace CyteNor.Tests
             Assert.True(fiText != null, "no message box, but " + frm.Name);
             Zpravy.Add((string)fiText.GetValue(frm));
             frm.DialogResult = odpoved;
+        }
+
+        /// <summary>
+        /// Loses (false) or gets back (true) the connection to the service: without it, every call
+        /// of the screens throws, as a call to an unreachable service does.
+        /// </summary>
+        public void Spojeni(bool bSpojeno)
+        {
+            object ws = Hlavni.GetType().GetField("wsTerminal", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Hlavni);
+            FieldInfo fiSluzba = ws.GetType().GetField("m_sluzba", BindingFlags.Instance | BindingFlags.NonPublic);
+            if (!bSpojeno)
+                m_sluzba = fiSluzba.GetValue(ws);
+            fiSluzba.SetValue(ws, bSpojeno ? m_sluzba : null);
         }
 
         /// <summary>

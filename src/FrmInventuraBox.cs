@@ -332,7 +332,7 @@ namespace CyteNor
 		private void but_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
 		{
 			char keyText=e.KeyChar;
-			if(keyText==(char)8) return;
+			if(keyText==(char)Keys.Back) return;
 			// Enter on a button is turned into that button's digit shortcut, so Enter and the
 			// digit key act the same.
 			if (keyText == '\r' && sender.GetType()==typeof(System.Windows.Forms.Button))

@@ -321,12 +321,12 @@ namespace CyteNor
             char cText = e.KeyChar;
 
             // Backspace on a button or field does nothing here.
-            if (cText == (char)8) //smazání tlačítka mezera
+            if (cText == (char)Keys.Back)
                 return;
 
             // Enter on a button is turned into that button's digit, so Enter and the digit
             // shortcut run the same action.
-            if (cText == 13 && sender.GetType() == typeof(System.Windows.Forms.Button))
+            if (cText == (char)Keys.Enter && sender.GetType() == typeof(System.Windows.Forms.Button))
             {
                 System.Windows.Forms.Button but = (System.Windows.Forms.Button)sender;
                 if (but == butNenalezen) cText = '4';
@@ -340,12 +340,12 @@ namespace CyteNor
                 // In a text box, Enter moves through the fields from count to batch to damage, or
                 // saves when the next field is locked. Other keys in a text box never reach
                 // SetKey, so digits typed there stay as input and do not trigger actions.
-                if (cText == 13)
+                if (cText == (char)Keys.Enter)
                 {
                     System.Windows.Forms.TextBox txt = (System.Windows.Forms.TextBox)sender;
                     if (txt == txtPocet)
                     {
-                        // KeyChar is 13 here, so this test is always true.
+                        // KeyChar is Enter here, so this test is always true.
                         if (!Char.IsDigit(e.KeyChar))
                         {
                             if (txtSarze.ReadOnly == false)
@@ -2320,7 +2320,7 @@ namespace CyteNor
         /// </summary>
         private void txtPocet_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar != 13)
+            if (e.KeyChar != (char)Keys.Enter)
             {
                 if (!(Char.IsDigit(e.KeyChar) || e.KeyChar == '.'))
                 {
@@ -2329,7 +2329,7 @@ namespace CyteNor
             }
             else
             {
-                if (e.KeyChar == 13)
+                if (e.KeyChar == (char)Keys.Enter)
                 {
                     txtSarze.Focus();
                 }

@@ -1059,7 +1059,7 @@ namespace CyteNor
     /// </summary>
     private void tbxPozice_KeyPress(object sender, KeyPressEventArgs e)
     {
-      if(e.KeyChar == 13 && !string.IsNullOrEmpty(((TextBox)sender).Text))
+      if(e.KeyChar == (char)Keys.Enter && !string.IsNullOrEmpty(((TextBox)sender).Text))
       {
         tbxPaleta.Focus();
       }
@@ -1093,7 +1093,7 @@ namespace CyteNor
         int nMJ;
         int nNahrada;
 
-      if (e.KeyChar == 13 && !string.IsNullOrEmpty(((TextBox)sender).Text))
+      if (e.KeyChar == (char)Keys.Enter && !string.IsNullOrEmpty(((TextBox)sender).Text))
       {
         try
         {

@@ -218,9 +218,9 @@ namespace CyteNor
         private void but_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
             char cText = e.KeyChar;
-            if (cText != 8) //backspace
+            if (cText != (char)Keys.Back)
             {
-                if (cText == 13 && sender.GetType() == typeof(System.Windows.Forms.Button))
+                if (cText == (char)Keys.Enter && sender.GetType() == typeof(System.Windows.Forms.Button))
                 {
                     System.Windows.Forms.Button btn = (System.Windows.Forms.Button)sender;
                     if (btn == butPrerusit)
@@ -238,7 +238,7 @@ namespace CyteNor
                 {
                     if (sender.GetType() == typeof(System.Windows.Forms.TextBox))
                     {
-                        if (cText == 13)
+                        if (cText == (char)Keys.Enter)
                         {
                             System.Windows.Forms.TextBox txt = (System.Windows.Forms.TextBox)sender;
                             if (txt == txtBox)
@@ -268,31 +268,31 @@ namespace CyteNor
         {
             switch (cText)
             {
-                case ((char)(48)): //0
+                case '0':
                     butPrerusit.Focus();
                     butPrerusit_Click(butPrerusit, e);
                     e.Handled = true;
                     break;
 
-                case ((char)(49)): //1
+                case '1':
                     butPozice.Focus();
                     butPozice_Click(butPozice, e);
                     e.Handled = true;
                     break;
 
-                case ((char)(50)): //2 
+                case '2':
                     butBox.Focus();
                     butBox_Click(butBox, e);
                     e.Handled = true;
                     break;
 
-                case ((char)(51)): //3 
+                case '3':
                     butNenalezen.Focus();
                     butNenalezen_Click(butNenalezen, e);
                     e.Handled = true;
                     break;
 
-                case ((char)(52)): //4 
+                case '4':
                     btnJinaPozice.Focus();
                     btnJinaPozice_Click(btnJinaPozice, e);
                     e.Handled = true;

@@ -495,7 +495,7 @@ namespace CyteNor
         #region readdata
         private void CtiZbozi()
         {
-            int eturn;
+            int nErr;
 
             string szLblText;
             string szPozice;
@@ -518,7 +518,7 @@ namespace CyteNor
 
             try
             {
-                eturn = 0;
+                nErr = 0;
                 szLblText = "";
 
                 szPozice = "";
@@ -576,13 +576,13 @@ namespace CyteNor
                                                              ref nTimeSec,
                                                              ref nTimeMinute,
                                                              ref nTimeHour,
-                                                             ref eturn);
+                                                             ref nErr);
 
                 // If the first read fails, the form closes right away. The focus lines below still
                 // run on the closing form.
-                if (eturn != 0)
+                if (nErr != 0)
                 {
-                    System.Windows.Forms.MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                    System.Windows.Forms.MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                     Close();
                 }
                 else
@@ -716,7 +716,7 @@ namespace CyteNor
             try
             {
                 //cte kod
-                int eturn;
+                int nErr;
                 string szLblText;
                 string szPozice;
                 string szCisloZboziKod;
@@ -736,8 +736,8 @@ namespace CyteNor
                 int nTimeMinute;
                 int nTimeHour;
 
-                string nextCode;
-                string sarze;
+                string szEAN;
+                string szData;
                 int i;
 
                 try
@@ -748,7 +748,7 @@ namespace CyteNor
                     if (txtKod.Focused)
                     {
 
-                        eturn = 0;
+                        nErr = 0;
                         szLblText = "";
                         szPozice = "";
                         szCisloZboziKod = "";
@@ -768,15 +768,15 @@ namespace CyteNor
                         nTimeMinute = 0;
                         nTimeHour = 0;
                         m_szNewKod = "";
-                        nextCode = "";
+                        szEAN = "";
 
-                        sarze = e.ScannerCode;
+                        szData = e.ScannerCode;
                         // Characters outside the JeCislo set are dropped from the scanned code
                         // before it goes to the service. For example, a scan containing a control
                         // character is sent without that character.
-                        for (i = 0; i < sarze.Length; i++)
-                            if (JeCislo(sarze.Substring(i, 1)) == true)
-                                nextCode += sarze.Substring(i, 1);
+                        for (i = 0; i < szData.Length; i++)
+                            if (JeCislo(szData.Substring(i, 1)) == true)
+                                szEAN += szData.Substring(i, 1);
 
                         wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
                                                                          frmInventura.nIDBht,
@@ -791,7 +791,7 @@ namespace CyteNor
                                                                          "",
                                                                          "",
                                                                          "",
-                                                                         nextCode,
+                                                                         szEAN,
                                                                          0,0,0,0,0,0,
                                                                          ref szLblText,
                                                                          ref szPozice,
@@ -811,10 +811,10 @@ namespace CyteNor
                                                                          ref nTimeSec,
                                                                          ref nTimeMinute,
                                                                          ref nTimeHour,
-                                                                         ref eturn);
-                        if (eturn != 0)
+                                                                         ref nErr);
+                        if (nErr != 0)
                         {
-                            System.Windows.Forms.MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                            System.Windows.Forms.MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                             txtKod.Focus();
                         }
                         else
@@ -880,14 +880,14 @@ namespace CyteNor
             {
                 UnRegisterEventScanner();
 
-                FormKod_Big dlgn = new FormKod_Big(_scanner, this.wsTerminal);
-                dlgn.frmInventura = frmInventura;
-                if (dlgn.ShowDialog() == DialogResult.OK)
+                FormKod_Big frmKod = new FormKod_Big(_scanner, this.wsTerminal);
+                frmKod.frmInventura = frmInventura;
+                if (frmKod.ShowDialog() == DialogResult.OK)
                 {
-                    m_szNewKod = dlgn.szKod;
-                    txtKod.Text = dlgn.szKod;
-                    txtNazev.Text = dlgn.szNazev;
-                    txtCislo.Text = dlgn.szCislo;
+                    m_szNewKod = frmKod.szKod;
+                    txtKod.Text = frmKod.szKod;
+                    txtNazev.Text = frmKod.szNazev;
+                    txtCislo.Text = frmKod.szCislo;
                     txtPocet.Text = "";
                     txtSarze.Text = "";
                     // Values from the dialog replace the screen contents. Count, batch and damage
@@ -901,12 +901,12 @@ namespace CyteNor
                     // If the chosen product needs a batch, the batch field is opened and made
                     // mandatory. Its collection type is taken from the dialog, where 2 means the
                     // batch must be an expiry date.
-                    if (dlgn.bSarze == true)
+                    if (frmKod.bSarze == true)
                     {
                         txtSarze.Enabled = true;
                         txtSarze.ReadOnly = false;
                         m_bMustSarzeZb = true;
-                        m_TypSberuKodu = dlgn.TypSberu;
+                        m_TypSberuKodu = frmKod.TypSberu;
                     }
                     else
                     {
@@ -920,7 +920,7 @@ namespace CyteNor
                     ClearForm();
                     m_NewZbozi = false;
                 }
-                dlgn.Dispose();
+                frmKod.Dispose();
             }
             catch (Exception e2)
             {
@@ -950,7 +950,7 @@ namespace CyteNor
         {
             System.Windows.Forms.DialogResult result;
             System.Windows.Forms.MessageBoxButtons btns = System.Windows.Forms.MessageBoxButtons.YesNo;
-            int eturn;
+            int nErr;
             string szLblText;
             string szPozice;
             string szCisloZboziKod;
@@ -969,7 +969,7 @@ namespace CyteNor
             int nTimeSec;
             int nTimeMinute;
             int nTimeHour;
-            double pokus;
+            double dPocetKusu;
 
             // When both number and name are empty, there is no current item to save, so the form
             // closes with OK.
@@ -1001,7 +1001,7 @@ namespace CyteNor
             }
             btns = System.Windows.Forms.MessageBoxButtons.YesNo;
 
-            eturn = 0;
+            nErr = 0;
 
             szLblText = "";
             szPozice = "";
@@ -1030,7 +1030,7 @@ namespace CyteNor
             }
             else
             {
-                pokus = 0;
+                dPocetKusu = 0;
 
                 try
                 {
@@ -1040,7 +1040,7 @@ namespace CyteNor
                     if (IsDouble(txtPocet.Text) == true) {
                         // Parsing uses the invariant culture, so the typed dot is the decimal
                         // point whatever the device's culture.
-                        pokus = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+                        dPocetKusu = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                     } else {
                         System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                         return;
@@ -1065,7 +1065,7 @@ namespace CyteNor
                                                                     frmInventura.szPozice,
                                                                     frmInventura.szBox,
                                                                     txtCislo.Text,
-                                                                    pokus,
+                                                                    dPocetKusu,
                                                                     txtSarze.Text,
                                                                     (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                     txtKod.Text,
@@ -1089,10 +1089,10 @@ namespace CyteNor
                                                                     ref nTimeSec,
                                                                     ref nTimeMinute,
                                                                     ref nTimeHour,
-                                                                    ref eturn);
+                                                                    ref nErr);
                     // Operation 5 runs only if 4 succeeded. When 4 returns 74, the worker is asked
                     // first, and 5 runs only on Yes. Any other error is shown.
-                    if (eturn == 0)
+                    if (nErr == 0)
                     {
                         wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
                                                                     frmInventura.nIDBht,
@@ -1103,7 +1103,7 @@ namespace CyteNor
                                                                     frmInventura.szPozice,
                                                                     frmInventura.szBox,
                                                                     txtCislo.Text,
-                                                                    pokus,
+                                                                    dPocetKusu,
                                                                     txtSarze.Text,
                                                                     (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                     txtKod.Text,
@@ -1127,8 +1127,8 @@ namespace CyteNor
                                                                     ref nTimeSec,
                                                                     ref nTimeMinute,
                                                                     ref nTimeHour,
-                                                                    ref eturn);
-                        if (eturn == 0)
+                                                                    ref nErr);
+                        if (nErr == 0)
                         {
                             lblInfo.Text = szLblText;
                             txtCislo.Text = szCislo;
@@ -1149,9 +1149,9 @@ namespace CyteNor
                             else
                                 txtPocet.Focus();
                         }
-                        else if (eturn == 75)
+                        else if (nErr == 75)
                         {
-                            result = System.Windows.Forms.MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn), "Inventura boxu", btns, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                            result = System.Windows.Forms.MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr), "Inventura boxu", btns, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 
                             if (result == DialogResult.Yes)
                             {
@@ -1164,7 +1164,7 @@ namespace CyteNor
                                                                                 frmInventura.szPozice,
                                                                                 frmInventura.szBox,
                                                                                 txtCislo.Text,
-                                                                                pokus,
+                                                                                dPocetKusu,
                                                                                 txtSarze.Text,
                                                                                 (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                                 txtKod.Text,
@@ -1188,13 +1188,13 @@ namespace CyteNor
                                                                                 ref nTimeSec,
                                                                                 ref nTimeMinute,
                                                                                 ref nTimeHour,
-                                                                                ref eturn);
+                                                                                ref nErr);
                                 // After operation 9, result 76 means the box is finished. The
                                 // message is shown and operation 10 saves it. Either 0 or 76 from
                                 // the save closes the form with OK.
-                                if (eturn == 76)
+                                if (nErr == 76)
                                 {
-                                    MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                                    MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                                     wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
                                                                                     frmInventura.nIDBht,
                                                                                     frmInventura.nIDTask,
@@ -1204,7 +1204,7 @@ namespace CyteNor
                                                                                     frmInventura.szPozice,
                                                                                     frmInventura.szBox,
                                                                                     txtCislo.Text,
-                                                                                    pokus,
+                                                                                    dPocetKusu,
                                                                                     txtSarze.Text,
                                                                                     (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                                     txtKod.Text,
@@ -1228,18 +1228,18 @@ namespace CyteNor
                                                                                     ref nTimeSec,
                                                                                     ref nTimeMinute,
                                                                                     ref nTimeHour,
-                                                                                    ref eturn);
-                                    if (eturn == 0 || eturn == 76)
+                                                                                    ref nErr);
+                                    if (nErr == 0 || nErr == 76)
                                     {
                                         this.DialogResult = DialogResult.OK;
                                         Close();
                                     }
                                     else
                                     {
-                                        MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                                        MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                                     }
                                 }
-                                else if (eturn == 0)
+                                else if (nErr == 0)
                                 {
                                     frmInventura.szPozice = szPozice;
                                     frmInventura.szInfo = szLblText;
@@ -1248,7 +1248,7 @@ namespace CyteNor
                                 }
                                 else
                                 {
-                                    MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                                    MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                                 }
 
                             }
@@ -1259,12 +1259,12 @@ namespace CyteNor
                         }
                         else
                         {
-                            MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                            MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                         }
                     }
-                    else if (eturn == 74)
+                    else if (nErr == 74)
                     {
-                        result = System.Windows.Forms.MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn), "Inventura boxu", btns, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                        result = System.Windows.Forms.MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr), "Inventura boxu", btns, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 
                         if (result == DialogResult.Yes)
                         {
@@ -1277,7 +1277,7 @@ namespace CyteNor
                                                                         frmInventura.szPozice,
                                                                         frmInventura.szBox,
                                                                         txtCislo.Text,
-                                                                        pokus,
+                                                                        dPocetKusu,
                                                                         txtSarze.Text,
                                                                         (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                         txtKod.Text,
@@ -1301,9 +1301,9 @@ namespace CyteNor
                                                                         ref nTimeSec,
                                                                         ref nTimeMinute,
                                                                         ref nTimeHour,
-                                                                        ref eturn);
+                                                                        ref nErr);
 
-                            if (eturn == 0)
+                            if (nErr == 0)
                             {
                                 lblInfo.Text = szLblText;
                                 txtCislo.Text = szCislo;
@@ -1325,9 +1325,9 @@ namespace CyteNor
                                 else
                                     txtPocet.Focus();
                             }
-                            else if (eturn == 75)
+                            else if (nErr == 75)
                             {
-                                result = System.Windows.Forms.MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn), "Inventura boxu", btns, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                                result = System.Windows.Forms.MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr), "Inventura boxu", btns, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 
                                 if (result == DialogResult.Yes)
                                 {
@@ -1340,7 +1340,7 @@ namespace CyteNor
                                                                                     frmInventura.szPozice,
                                                                                     frmInventura.szBox,
                                                                                     txtCislo.Text,
-                                                                                    pokus,
+                                                                                    dPocetKusu,
                                                                                     txtSarze.Text,
                                                                                     (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                                     txtKod.Text,
@@ -1364,10 +1364,10 @@ namespace CyteNor
                                                                                     ref nTimeSec,
                                                                                     ref nTimeMinute,
                                                                                     ref nTimeHour,
-                                                                                    ref eturn);
-                                    if (eturn == 76)
+                                                                                    ref nErr);
+                                    if (nErr == 76)
                                     {
-                                        MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                                        MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                                         wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
                                                                                         frmInventura.nIDBht,
                                                                                         frmInventura.nIDTask,
@@ -1377,7 +1377,7 @@ namespace CyteNor
                                                                                         frmInventura.szPozice,
                                                                                         frmInventura.szBox,
                                                                                         txtCislo.Text,
-                                                                                        pokus,
+                                                                                        dPocetKusu,
                                                                                         txtSarze.Text,
                                                                                         (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                                         txtKod.Text,
@@ -1401,18 +1401,18 @@ namespace CyteNor
                                                                                         ref nTimeSec,
                                                                                         ref nTimeMinute,
                                                                                         ref nTimeHour,
-                                                                                        ref eturn);
-                                        if (eturn == 0 || eturn == 76)
+                                                                                        ref nErr);
+                                        if (nErr == 0 || nErr == 76)
                                         {
                                             this.DialogResult = DialogResult.OK;
                                             Close();
                                         }
                                         else
                                         {
-                                            MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                                            MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                                         }
                                     }
-                                    else if (eturn == 0)
+                                    else if (nErr == 0)
                                     {
                                         frmInventura.szPozice = szPozice;
                                         frmInventura.szInfo = szLblText;
@@ -1421,7 +1421,7 @@ namespace CyteNor
                                     }
                                     else
                                     {
-                                        MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                                        MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                                     }
 
                                 }
@@ -1433,13 +1433,13 @@ namespace CyteNor
                             }
                             else
                             {
-                                MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                                MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                             }
                         }
                     }
                     else
                     {
-                        MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                        MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                     }
                 }
                 else
@@ -1453,7 +1453,7 @@ namespace CyteNor
                                                                     frmInventura.szPozice,
                                                                     frmInventura.szBox,
                                                                     txtCislo.Text,
-                                                                    pokus,
+                                                                    dPocetKusu,
                                                                     txtSarze.Text,
                                                                     (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                     txtKod.Text,
@@ -1477,8 +1477,8 @@ namespace CyteNor
                                                                     ref nTimeSec,
                                                                     ref nTimeMinute,
                                                                     ref nTimeHour,
-                                                                    ref eturn);
-                    if (eturn == 0)
+                                                                    ref nErr);
+                    if (nErr == 0)
                     {
                         lblInfo.Text = szLblText;
                         txtCislo.Text = szCislo;
@@ -1505,9 +1505,9 @@ namespace CyteNor
                         m_bMustSarzeZb = false;
                         m_TypSberuKodu = 0;
                     }
-                    else if (eturn == 75)
+                    else if (nErr == 75)
                     {
-                        result = System.Windows.Forms.MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn), "Inventura boxu", btns, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                        result = System.Windows.Forms.MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr), "Inventura boxu", btns, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
 
                         if (result == DialogResult.Yes)
                         {
@@ -1520,7 +1520,7 @@ namespace CyteNor
                                                                             frmInventura.szPozice,
                                                                             frmInventura.szBox,
                                                                             txtCislo.Text,
-                                                                            pokus,
+                                                                            dPocetKusu,
                                                                             txtSarze.Text,
                                                                             (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                             txtKod.Text,
@@ -1544,10 +1544,10 @@ namespace CyteNor
                                                                             ref nTimeSec,
                                                                             ref nTimeMinute,
                                                                             ref nTimeHour,
-                                                                            ref eturn);
-                            if (eturn == 76)
+                                                                            ref nErr);
+                            if (nErr == 76)
                             {
-                                MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                                MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                                 wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
                                                                                 frmInventura.nIDBht,
                                                                                 frmInventura.nIDTask,
@@ -1557,7 +1557,7 @@ namespace CyteNor
                                                                                 frmInventura.szPozice,
                                                                                 frmInventura.szBox,
                                                                                 txtCislo.Text,
-                                                                                pokus,
+                                                                                dPocetKusu,
                                                                                 txtSarze.Text,
                                                                                 (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                                 txtKod.Text,
@@ -1581,21 +1581,21 @@ namespace CyteNor
                                                                                 ref nTimeSec,
                                                                                 ref nTimeMinute,
                                                                                 ref nTimeHour,
-                                                                                ref eturn);
-                                if (eturn == 0 || eturn == 76)
+                                                                                ref nErr);
+                                if (nErr == 0 || nErr == 76)
                                 {
                                     this.DialogResult = DialogResult.OK;
                                     Close();
                                 }
                                 else
                                 {
-                                    MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                                    MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                                 }
                                 // Focus moves to cancel even after Close has been called, because
                                 // the error branch above keeps the form open.
                                 butStorno.Focus();
                             }
-                            else if (eturn == 0)
+                            else if (nErr == 0)
                             {
                                 frmInventura.szPozice = szPozice;
                                 frmInventura.szInfo = szLblText;
@@ -1604,7 +1604,7 @@ namespace CyteNor
                             }
                             else
                             {
-                                MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                                MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                             }
                         }
                         else
@@ -1614,7 +1614,7 @@ namespace CyteNor
                     }
                     else
                     {
-                        MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                        MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                     }
                 }
             }
@@ -1622,7 +1622,7 @@ namespace CyteNor
 
         protected virtual void butStorno_Click(object sender, System.EventArgs e)
         {
-            int eturn;
+            int nErr;
             string szLblText;
             string szPozice;
             string szCisloZboziKod;
@@ -1641,12 +1641,12 @@ namespace CyteNor
             int nTimeSec;
             int nTimeMinute;
             int nTimeHour;
-            double pokus = 0;
+            double dPocetKusu = 0;
 
             try
             {
                 if (IsDouble(txtPocet.Text) == true) {
-                    pokus = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+                    dPocetKusu = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 } else {
                     System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                     return;
@@ -1658,7 +1658,7 @@ namespace CyteNor
                 return;
             }
 
-            eturn = 0;
+            nErr = 0;
             szLblText = "";
           
             szPozice = "";
@@ -1692,7 +1692,7 @@ namespace CyteNor
                                                                  frmInventura.szPozice,
                                                                  frmInventura.szBox,
                                                                  txtCislo.Text,
-                                                                 pokus,
+                                                                 dPocetKusu,
                                                                  txtSarze.Text,
                                                                  (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                  txtKod.Text,
@@ -1716,12 +1716,12 @@ namespace CyteNor
                                                                  ref nTimeSec,
                                                                  ref nTimeMinute,
                                                                  ref nTimeHour,
-                                                                 ref eturn);
+                                                                 ref nErr);
                 // The form closes only if the service accepts the cancel. On an error the worker stays
                 // on this screen.
-                if (eturn != 0)
+                if (nErr != 0)
                 {
-                    MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                    MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                 }
                 else
                 {
@@ -1738,7 +1738,7 @@ namespace CyteNor
         
         private void butDalsi_Click(object sender, System.EventArgs e)
         {
-            int eturn;
+            int nErr;
             string szLblText;
             string szPozice;
             string szCisloZboziKod;
@@ -1757,12 +1757,12 @@ namespace CyteNor
             int nTimeSec;
             int nTimeMinute;
             int nTimeHour;
-            double pokus = 0;
+            double dPocetKusu = 0;
 
             try
             {
                 if (IsDouble(txtPocet.Text) == true) {
-                    pokus = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+                    dPocetKusu = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 } else {
                     System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                     return;
@@ -1774,7 +1774,7 @@ namespace CyteNor
                 return;
             }
 
-            eturn = 0;
+            nErr = 0;
             szLblText = "";           
             szPozice = "";
             szCisloZboziKod = "";
@@ -1807,7 +1807,7 @@ namespace CyteNor
                                                                  frmInventura.szPozice,
                                                                  frmInventura.szBox,
                                                                  txtCislo.Text,
-                                                                 pokus,
+                                                                 dPocetKusu,
                                                                  txtSarze.Text,
                                                                  (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                  txtKod.Text,
@@ -1831,10 +1831,10 @@ namespace CyteNor
                                                                  ref nTimeSec,
                                                                  ref nTimeMinute,
                                                                  ref nTimeHour,
-                                                                 ref eturn);
-                if (eturn != 0)
+                                                                 ref nErr);
+                if (nErr != 0)
                 {
-                    MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                    MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                 }
                 else
                 {
@@ -1855,7 +1855,7 @@ namespace CyteNor
 
         private void butBox_Click(object sender, System.EventArgs e)
         {
-            int eturn;
+            int nErr;
             string szLblText;
             string szPozice;
             string szCisloZboziKod;
@@ -1874,12 +1874,12 @@ namespace CyteNor
             int nTimeSec;
             int nTimeMinute;
             int nTimeHour;
-            double pokus = 0;
+            double dPocetKusu = 0;
 
             try
             {
                 if (IsDouble(txtPocet.Text) == true) {
-                    pokus = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+                    dPocetKusu = Double.Parse(txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 } else {
                     System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                     return;
@@ -1891,7 +1891,7 @@ namespace CyteNor
                 return;
             }
 
-            eturn = 0;
+            nErr = 0;
             szLblText = "";
             
             szPozice = "";
@@ -1923,7 +1923,7 @@ namespace CyteNor
                                                                  frmInventura.szPozice,
                                                                  frmInventura.szBox,
                                                                  txtCislo.Text,
-                                                                 pokus,
+                                                                 dPocetKusu,
                                                                  txtSarze.Text,
                                                                  (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                  txtKod.Text,
@@ -1947,10 +1947,10 @@ namespace CyteNor
                                                                  ref nTimeSec,
                                                                  ref nTimeMinute,
                                                                  ref nTimeHour,
-                                                                 ref eturn);
-            if (eturn == 76)
+                                                                 ref nErr);
+            if (nErr == 76)
             {
-                MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                 wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
                                                                 frmInventura.nIDBht,
                                                                 frmInventura.nIDTask,
@@ -1960,7 +1960,7 @@ namespace CyteNor
                                                                 frmInventura.szPozice,
                                                                 frmInventura.szBox,
                                                                 txtCislo.Text,
-                                                                pokus,
+                                                                dPocetKusu,
                                                                 txtSarze.Text,
                                                                 (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                 txtKod.Text,
@@ -1984,19 +1984,19 @@ namespace CyteNor
                                                                 ref nTimeSec,
                                                                 ref nTimeMinute,
                                                                 ref nTimeHour,
-                                                                ref eturn);
-                if (eturn == 0 || eturn == 76)
+                                                                ref nErr);
+                if (nErr == 0 || nErr == 76)
                 {
                     this.DialogResult = DialogResult.OK;
                     Close();
                 }
                 else
                 {
-                    MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                    MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
                 }
                 butStorno.Focus();                
             }
-            else if (eturn == 0)
+            else if (nErr == 0)
             {
                 frmInventura.szPozice = szPozice;
                 frmInventura.szInfo = szLblText;
@@ -2006,13 +2006,13 @@ namespace CyteNor
             }
             else
             {
-                MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));
+                MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));
             }                     
         }
 
         private void butNenalezen_Click(object sender, System.EventArgs e)
         {
-            int eturn;
+            int nErr;
             string szLblText;
             string szPozice;
             string szCisloZboziKod;
@@ -2031,12 +2031,12 @@ namespace CyteNor
             int nTimeSec;
             int nTimeMinute;
             int nTimeHour;
-            double pokus = 0;
+            double dPocetKusu = 0;
 
             try
             {
                 if (IsDouble(txtPocet.Text) == true) {
-                    pokus = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+                    dPocetKusu = Double.Parse(txtPocet.Text == "" ? "0" : txtPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                 } else {
                     System.Windows.Forms.MessageBox.Show("Musíte zadat správně počet.");
                     return;
@@ -2048,7 +2048,7 @@ namespace CyteNor
                 return;
             }
 
-            eturn = 0;
+            nErr = 0;
             szLblText = "";          
             szPozice = "";
             szCisloZboziKod = "";
@@ -2081,7 +2081,7 @@ namespace CyteNor
                                                                  frmInventura.szPozice,
                                                                  frmInventura.szBox,
                                                                  txtCislo.Text,
-                                                                 pokus,
+                                                                 dPocetKusu,
                                                                  txtSarze.Text,
                                                                  (cboPoskozen.Text.Length > 0) ? cboPoskozen.Text.Substring(0, 3) : "",
                                                                  txtKod.Text,
@@ -2105,10 +2105,10 @@ namespace CyteNor
                                                                  ref nTimeSec,
                                                                  ref nTimeMinute,
                                                                  ref nTimeHour,
-                                                                 ref eturn);
-                if (eturn != 0)
+                                                                 ref nErr);
+                if (nErr != 0)
                 {
-                    MessageBox.Show(frmInventura.cisChyba.GetErrText(eturn));                
+                    MessageBox.Show(frmInventura.cisChyba.GetErrText(nErr));                
                 }
                 else
                 {

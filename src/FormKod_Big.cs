@@ -59,10 +59,10 @@ namespace CyteNor
             String sStav = null;
             String sIDWaveHead = null;
             String sWaveHead = null;
-            String sCisOrderItem = null;
+            String sCisloZbozi = null;
             String sIDZbozi = null;
             String sKod = null;
-            String sNazevOrderItem = null;
+            String sNazevZbozi = null;
             int nIDSklad = 0;
             String sKodLogi = null;
             int nTypKodu = 0;
@@ -97,8 +97,8 @@ namespace CyteNor
                                                                 frmInventura.szPozice, frmInventura.szBox, "", 0,
                                                                 "", "", "", sKod1, 0, 0,
                                                                 0, 0, 0, 0,
-                                                                ref sStav, ref sIDWaveHead, ref sWaveHead, ref sCisOrderItem, ref sIDZbozi,
-                                                                ref sKod, ref sNazevOrderItem, ref nIDSklad, ref sKodLogi, ref nTypKodu,
+                                                                ref sStav, ref sIDWaveHead, ref sWaveHead, ref sCisloZbozi, ref sIDZbozi,
+                                                                ref sKod, ref sNazevZbozi, ref nIDSklad, ref sKodLogi, ref nTypKodu,
                                                                 ref nKontrSpotr, ref nKontrMinTrv, ref nMnozMereni_Des, ref nMnozMereni, ref dcMnozstvi,
                                                                 ref dcKontrSpotr, ref dcKontrMinTrv, ref dcMnozMereni, ref nErrNum);
 
@@ -112,8 +112,8 @@ namespace CyteNor
                 }
                 else
                 {
-                    szCislo = sCisOrderItem;
-                    szNazev = sNazevOrderItem;
+                    szCislo = sCisloZbozi;
+                    szNazev = sNazevZbozi;
                     // This writes the text box, so the box shows the service's code rather than
                     // the scanned characters.
                     this.szKod = sKod;
@@ -232,10 +232,10 @@ namespace CyteNor
             String sStav = null;
             String sIDWaveHead = null;
             String sWaveHead = null;
-            String sCisOrderItem = null;
+            String sCisloZbozi = null;
             String sIDZbozi = null;
             String sKod = null;
-            String sNazevOrderItem = null;
+            String sNazevZbozi = null;
             int nIDSklad = 0;
             String sKodLogi = null;
             int nTypKodu = 0;
@@ -262,8 +262,8 @@ namespace CyteNor
                                                                     frmInventura.szPozice, frmInventura.szBox, "", 0,
                                                                     "", "", sKodTemp, "", 0, 0,
                                                                     0, 0, 0, 0,
-                                                                    ref sStav, ref sIDWaveHead, ref sWaveHead, ref sCisOrderItem, ref sIDZbozi,
-                                                                    ref sKod, ref sNazevOrderItem, ref nIDSklad, ref sKodLogi, ref nTypKodu,
+                                                                    ref sStav, ref sIDWaveHead, ref sWaveHead, ref sCisloZbozi, ref sIDZbozi,
+                                                                    ref sKod, ref sNazevZbozi, ref nIDSklad, ref sKodLogi, ref nTypKodu,
                                                                     ref nKontrSpotr, ref nKontrMinTrv, ref nMnozMereni_Des, ref nMnozMereni, ref dcMnozstvi,
                                                                     ref dcKontrSpotr, ref dcKontrMinTrv, ref dcMnozMereni, ref nErrNum);
 
@@ -274,8 +274,8 @@ namespace CyteNor
                 }
                 else
                 {
-                    this.szCislo = sCisOrderItem;
-                    this.szNazev = sNazevOrderItem;
+                    this.szCislo = sCisloZbozi;
+                    this.szNazev = sNazevZbozi;
                     this.szKod = sKod;
                     TypSberu = nTypKodu;
                     if (nTypKodu == 1)

@@ -615,8 +615,8 @@ namespace CyteNor
         /// </summary>
         private void CallInventuraBox()
         {
-            FrmInventuraBox x = new FrmInventuraBox(_scanner, wsTerminal);
-            x.frmInventura = this;
+            FrmInventuraBox frmInvBox = new FrmInventuraBox(_scanner, wsTerminal);
+            frmInvBox.frmInventura = this;
 
             // The label text is searched for a literal marker phrase; when the server's
             // instruction contains it, the dialog is opened with bDisZbozi set. Any change to the
@@ -624,12 +624,12 @@ namespace CyteNor
             int nKontrola = lblInfoInv.Text.IndexOf("Následná kontrola");
             if (nKontrola != -1)
             {
-                x.bDisZbozi = true;
+                frmInvBox.bDisZbozi = true;
             }
 
             this.UnRegisterEventScanner();
 
-            DialogResult dlgRes = x.ShowDialog();
+            DialogResult dlgRes = frmInvBox.ShowDialog();
 
             this.RegisterEventScanner();
 
@@ -643,7 +643,7 @@ namespace CyteNor
 
             // The dialog is disposed only after the result has been read; focus then returns to
             // the position field, which makes the next scan be treated as a position scan.
-            x.Dispose();
+            frmInvBox.Dispose();
             txtPozice.Focus();
         }
 

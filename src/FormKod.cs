@@ -10,7 +10,7 @@ namespace CyteNor
 {
     public partial class FormKod : Form
     {
-        #region Deklarace promìnných a komponentù formuláøe
+        #region Deklarace proměnných a komponentů formuláře
         private System.Windows.Forms.Button butStorno;
         private System.Windows.Forms.Button butOK;
         private System.Windows.Forms.TextBox txtKod;
@@ -72,8 +72,8 @@ namespace CyteNor
             int nTypKodu = 0;
             int nKontrSpotr = 0;
             int nKontrMinTrv = 0;
-            int nMnozMereni_Des = 0;     // Desetinná èást mnozství
-            double nMnozMereni = 0;      // Mnozství pøevedené na pøesné èíslo
+            int nMnozMereni_Des = 0;     // Desetinná část množství
+            double nMnozMereni = 0;      // Množství převedené na přesné číslo
             int dcMnozstvi = 0;
             int dcKontrSpotr = 0;
             int dcKontrMinTrv = 0;
@@ -157,12 +157,12 @@ namespace CyteNor
             }
             finally
             {
-                _scanner.EnableBar(); // pokud neprovedu => na nìkterých zaøízeních se nebude možnost už scannovat
+                _scanner.EnableBar(); // pokud neprovedu => na některých zařízeních se nebude možnost už scannovat
             }
 
         }
 
-        #region --- Vlastnosti formuláe ---
+        #region --- Vlastnosti formuláře ---
 
         public FrmInventura frmInventura
         {
@@ -202,7 +202,7 @@ namespace CyteNor
             set { this.m_TypSberu = value; }
         }
         #endregion
-        #region --- Formuláe ---
+        #region --- Formulář ---
         /// <summary>
         /// The bar is turned on for the life of the dialog. FormKod_Closed turns it off again.
         /// </summary>
@@ -247,8 +247,8 @@ namespace CyteNor
             int nTypKodu = 0;
             int nKontrSpotr = 0;
             int nKontrMinTrv = 0;
-            int nMnozMereni_Des = 0;     // Desetinná èást mnozství
-            double nMnozMereni = 0;      // Mnozství pøevedené na pøesné èíslo
+            int nMnozMereni_Des = 0;     // Desetinná část množství
+            double nMnozMereni = 0;      // Množství převedené na přesné číslo
             int dcMnozstvi = 0;
             int dcKontrSpotr = 0;
             int dcKontrMinTrv = 0;

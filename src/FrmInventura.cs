@@ -194,7 +194,7 @@ namespace CyteNor
 
         }
         #endregion
-        #region rÜzné informace o serveru
+        #region různé informace o serveru
         public string szSluzba
         {
             get
@@ -509,7 +509,7 @@ namespace CyteNor
         #endregion
 
         #region událost - Events
-        #region událot - přijetí snímání čárového kódu
+        #region událost - přijetí snímání čárového kódu
         /// <summary>
         /// Scanner callback. The bar is disabled first and re-enabled in finally, so a second scan
         /// cannot arrive while a server call or message box is still pending. Which field has focus

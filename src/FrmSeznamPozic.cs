@@ -13,7 +13,7 @@ namespace CyteNor
 	/// </summary>
 	public partial class FrmSeznamPozic : System.Windows.Forms.Form
 	{
-		#region Deklarace promìnných a komponentù formuláøe
+		#region Deklarace proměnných a komponentů formuláře
 		private System.Windows.Forms.ListView lstSeznamPozic;
 		private System.Windows.Forms.ColumnHeader ID;
         private System.Windows.Forms.ColumnHeader Pozice;
@@ -25,7 +25,7 @@ namespace CyteNor
 
 		#endregion
 
-		#region Promìnné
+		#region Proměnné
 		private System.Data.DataSet m_dsSeznamPozic;
 		private int m_nPoziceId;
 		private string m_szNazevPozice;
@@ -59,14 +59,14 @@ namespace CyteNor
 			InitializeComponent();
 		}
 
-		#region Událost - Pøedpoetí formuláøe, zobrazení jednotlivých seznamù
+		#region Událost - Předpočtení formuláře, zobrazení jednotlivých seznamů
 		/// <summary>
 		/// The list is filled only when SeznamPozicDs is set before the form loads. Otherwise it
 		/// opens empty.
 		/// </summary>
 		private void FrmSeznamPozic_Load(object sender, System.EventArgs e)
 		{
-			//vypoèet velikosti okna
+			//výpočet velikosti okna
 			NastavVelikostFormulare();
 			//načtení dat pro zobrazení v seznamu
 			if (SeznamPozicDs != null)

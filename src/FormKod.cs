@@ -146,10 +146,9 @@ namespace CyteNor
                 // handler.
                 try
                 {
-                    MessageBoxButtons btnOnChyba = MessageBoxButtons.OK;
-                    DialogResult dlgChyba = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!",
+                    MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!",
                                                              "CHYBA SPOJENÍ",
-                                                             btnOnChyba,
+                                                             MessageBoxButtons.OK,
                                                              MessageBoxIcon.Exclamation,
                                                              MessageBoxDefaultButton.Button2);
                 }
@@ -301,10 +300,9 @@ namespace CyteNor
 
                 try
                 {
-                    MessageBoxButtons btnOnChyba = MessageBoxButtons.OK;
-                    DialogResult dlgChyba = MessageBox.Show("Nelze otevřít dialog složení zásilky, protože není signál!!",
+                    MessageBox.Show("Nelze otevřít dialog složení zásilky, protože není signál!!",
                                                              "CHYBA SPOJENÍ",
-                                                             btnOnChyba,
+                                                             MessageBoxButtons.OK,
                                                              MessageBoxIcon.Exclamation,
                                                              MessageBoxDefaultButton.Button2);
                 }

@@ -612,12 +612,8 @@ namespace CyteNor
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message);
-				MessageBoxButtons buttons = MessageBoxButtons.OK;
-				DialogResult result;
-
-				// Displays the MessageBox.
-				result = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", 
-					"CHYBA SPOJENÍ", buttons, MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button2);
+				MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", 
+					"CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button2);
 			}
 
 		}
@@ -868,12 +864,8 @@ namespace CyteNor
 				catch (Exception ex)
 				{
 					MessageBox.Show(ex.Message);
-					MessageBoxButtons buttons = MessageBoxButtons.OK;
-					DialogResult result;
-
-					// Displays the MessageBox.
-					result = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", 
-						"CHYBA SPOJENÍ", buttons, MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button2);
+					MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", 
+						"CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button2);
 				}
 			}
 			finally
@@ -941,12 +933,8 @@ namespace CyteNor
 			catch (Exception ex)
 			{
 				MessageBox.Show(ex.Message);
-				MessageBoxButtons buttons = MessageBoxButtons.OK;
-				DialogResult result;
-
-				// Displays the MessageBox.
-				result = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", 
-											"CHYBA SPOJENÍ", buttons, MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button2);
+				MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", 
+											"CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button2);
 			}
 			finally
 			{

@@ -616,8 +616,7 @@ namespace CyteNor
             catch (Exception e2)
             {
                 System.Windows.Forms.MessageBox.Show(e2.Message);
-                DialogResult result;
-                result = System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
             }
         }
         #endregion
@@ -857,8 +856,7 @@ namespace CyteNor
                 catch (Exception e2)
                 {
                     System.Windows.Forms.MessageBox.Show(e2.Message);
-                    DialogResult result;
-                    result = System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                    System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
                 }
             }
             finally
@@ -925,8 +923,7 @@ namespace CyteNor
             catch (Exception e2)
             {
                 System.Windows.Forms.MessageBox.Show(e2.Message);
-                DialogResult result;
-                result = System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
             }
             finally
             {

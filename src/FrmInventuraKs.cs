@@ -251,10 +251,7 @@ namespace CyteNor
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
-        DialogResult dr;
-        MessageBoxButtons buttons = MessageBoxButtons.OK;
-
-        dr = MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+        MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
         // If loading fails, for example because the network is down, the form closes after the
         // message.
         Close();
@@ -464,10 +461,7 @@ namespace CyteNor
         catch (Exception ex)
         {
           MessageBox.Show(ex.Message);
-          DialogResult dr;
-          MessageBoxButtons buttons = MessageBoxButtons.OK;
-
-          dr = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+          MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
         }
       }
       finally
@@ -486,11 +480,9 @@ namespace CyteNor
     private void btnDalsiPozice_Click(object sender, EventArgs e)
     {
       DialogResult dr;
-      MessageBoxButtons buttons;
       try
       {
-        buttons = MessageBoxButtons.YesNo;
-        dr = MessageBox.Show("Kontrola pozice ukončena. Další pozice?", "Inventura", buttons, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+        dr = MessageBox.Show("Kontrola pozice ukončena. Další pozice?", "Inventura", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 
         if (dr == DialogResult.Yes)
         {
@@ -638,8 +630,7 @@ namespace CyteNor
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
-        buttons = MessageBoxButtons.OK;
-        dr = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+        MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
       }
     }
 
@@ -815,8 +806,7 @@ namespace CyteNor
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
-        MessageBoxButtons buttons = MessageBoxButtons.OK;
-        dr = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+        MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
       }
 
     }
@@ -829,12 +819,10 @@ namespace CyteNor
     private void btnOdstranPal_Click(object sender, EventArgs e)
     {
       DialogResult dr;
-      MessageBoxButtons buttons;
 
       try
       {
-        buttons = MessageBoxButtons.YesNo;
-        dr = MessageBox.Show("Odstranit všechny záznamy k dané paletě?", "Inventura", buttons, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+        dr = MessageBox.Show("Odstranit všechny záznamy k dané paletě?", "Inventura", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
 
         if (dr == DialogResult.Yes)
         {
@@ -921,8 +909,7 @@ namespace CyteNor
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
-        buttons = MessageBoxButtons.OK;
-        dr = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+        MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
       }
     }
 
@@ -1008,10 +995,7 @@ namespace CyteNor
       catch (Exception ex)
       {
         MessageBox.Show(ex.Message);
-        DialogResult dr;
-        MessageBoxButtons buttons = MessageBoxButtons.OK;
-
-        dr = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+        MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
 
       }
     }
@@ -1156,10 +1140,7 @@ namespace CyteNor
         catch (Exception ex)
         {
           MessageBox.Show(ex.Message);
-          DialogResult dr;
-          MessageBoxButtons buttons = MessageBoxButtons.OK;
-
-          dr = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+          MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
         }
       }
     }

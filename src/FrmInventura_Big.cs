@@ -538,11 +538,8 @@ namespace CyteNor
             catch (System.Exception er)
             {
                 System.Windows.Forms.MessageBox.Show(er.Message);
-                System.Windows.Forms.MessageBoxButtons msgButton =
-                   System.Windows.Forms.MessageBoxButtons.OK;
-                System.Windows.Forms.DialogResult res;
-                res = System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog, protože není signál!!",
-                       "CHYBA SPOJENÍ", msgButton, System.Windows.Forms.MessageBoxIcon.Warning,
+                System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog, protože není signál!!",
+                       "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning,
                        System.Windows.Forms.MessageBoxDefaultButton.Button2);
                 this.Close();
             }
@@ -635,11 +632,8 @@ namespace CyteNor
                 catch (System.Exception er)
                 {
                     System.Windows.Forms.MessageBox.Show(er.Message);
-                    System.Windows.Forms.MessageBoxButtons msgButton =
-                       System.Windows.Forms.MessageBoxButtons.OK;
-                    System.Windows.Forms.DialogResult res;
-                    res = System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!",
-                           "CHYBA SPOJENÍ", msgButton, System.Windows.Forms.MessageBoxIcon.Warning,
+                    System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!",
+                           "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning,
                            System.Windows.Forms.MessageBoxDefaultButton.Button2);
                 }
             }
@@ -693,10 +687,8 @@ namespace CyteNor
         private void butPozice_Click(object sender, System.EventArgs e)
         {
             System.Windows.Forms.DialogResult res;
-            System.Windows.Forms.MessageBoxButtons msgButton =
-                System.Windows.Forms.MessageBoxButtons.YesNo;
             res = System.Windows.Forms.MessageBox.Show("Opravdu chcete kontrolu pozice vynechat a provést ji později?",
-                "Inventura palet", msgButton, System.Windows.Forms.MessageBoxIcon.Exclamation,
+                "Inventura palet", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Exclamation,
                 System.Windows.Forms.MessageBoxDefaultButton.Button2);
             if (res == System.Windows.Forms.DialogResult.No)
             {
@@ -864,10 +856,8 @@ namespace CyteNor
         private void butNenalezen_Click(object sender, System.EventArgs e)
         {
             System.Windows.Forms.DialogResult res;
-            System.Windows.Forms.MessageBoxButtons msgButton =
-                System.Windows.Forms.MessageBoxButtons.YesNo;
             res = System.Windows.Forms.MessageBox.Show("Jste si jisti?",
-                "Inventura palet", msgButton, System.Windows.Forms.MessageBoxIcon.Exclamation,
+                "Inventura palet", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Exclamation,
                 System.Windows.Forms.MessageBoxDefaultButton.Button2);
             if (res == System.Windows.Forms.DialogResult.No)
             {
@@ -951,10 +941,8 @@ namespace CyteNor
         private void btnJinaPozice_Click(object sender, System.EventArgs e)
         {
             System.Windows.Forms.DialogResult res;
-            System.Windows.Forms.MessageBoxButtons msgButton =
-                System.Windows.Forms.MessageBoxButtons.YesNo;
             res = System.Windows.Forms.MessageBox.Show("Opravdu chcete přejít na jinou pozici?",
-                "Inventura palet", msgButton, System.Windows.Forms.MessageBoxIcon.Exclamation,
+                "Inventura palet", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Exclamation,
                 System.Windows.Forms.MessageBoxDefaultButton.Button2);
             if (res == System.Windows.Forms.DialogResult.Yes)
             {
@@ -1090,11 +1078,8 @@ namespace CyteNor
             catch (System.Exception er)
             {
                 System.Windows.Forms.MessageBox.Show(er.Message);
-                System.Windows.Forms.MessageBoxButtons msgButton =
-                   System.Windows.Forms.MessageBoxButtons.OK;
-                System.Windows.Forms.DialogResult res;
-                res = System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!",
-                       "CHYBA SPOJENÍ", msgButton, System.Windows.Forms.MessageBoxIcon.Warning,
+                System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!",
+                       "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning,
                        System.Windows.Forms.MessageBoxDefaultButton.Button2);
             }
             finally

@@ -1108,27 +1108,11 @@ namespace CyteNor
 
                 if (frmPoz.ShowDialog() == DialogResult.OK)
                 {
-                    string szPoz;
-                    string szBox;
-                    string szDokl;
-                    string szNazevZbozi;
-                    string szKodZbozi;
-                    double fPocetMJ;
-                    string szDavka;
-
-                    szPoz = frmPoz.szPozice;
-                    szBox = frmPoz.szBox;
-                    szDokl = frmPoz.szCisloZb;
-                    szNazevZbozi = frmPoz.szNazevZb;
-                    szKodZbozi = frmPoz.szKodZb;
-                    fPocetMJ = frmPoz.fPocetZb;
-                    szDavka = frmPoz.szSarzeZb;
-
-                    // Action 23 sends the position, pallet, document, quantity, batch and goods
+                    // Action 23 sends the position, pallet, goods number, quantity, batch and goods
                     // code taken from the dialog. Both a success and a failure then clear the
                     // screen and restart the task with action 1, because the position the worker
                     // was on is no longer valid.
-                    this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 23, 1, this.m_nIDInventura, szPoz, szBox, szDokl, fPocetMJ, szDavka, "", "", szKodZbozi, 0, 0, 0, 0, 0, 0
+                    this.wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, this.m_nIDTask, 23, 1, this.m_nIDInventura, frmPoz.szPozice, frmPoz.szBox, frmPoz.szCisloZb, frmPoz.fPocetZb, frmPoz.szSarzeZb, "", "", frmPoz.szKodZb, 0, 0, 0, 0, 0, 0
                                          , ref szPokyn1, ref szPokyn2, ref szPokyn3, ref szPokyn4, ref szPokyn5, ref szPokyn6, ref szPokyn7, ref nIDInventura, ref szJinaPoz, ref nKodPoz, ref nCisloBox, ref nKodStavutoc, ref nPocetBalik, ref fPocVB, ref nPocetKontrol, ref nPotvrMnozVB, ref nPocetPaliet, ref nKod
                                          , ref nRet);
 

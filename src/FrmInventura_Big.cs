@@ -977,26 +977,18 @@ namespace CyteNor
                 // gets scans back even if the dialog or a web call throws.
                 UnRegisterEventScanner();
 
-                frmJinaPozice_Big frmJinaPozice = new frmJinaPozice_Big(_scanner, wsTerminal);
-                frmJinaPozice.frmInventura = this;
+                frmJinaPozice_Big frmPoz = new frmJinaPozice_Big(_scanner, wsTerminal);
+                frmPoz.frmInventura = this;
 
                 System.Windows.Forms.DialogResult res;
-                res = frmJinaPozice.ShowDialog();
+                res = frmPoz.ShowDialog();
                 if (res == System.Windows.Forms.DialogResult.OK)
                 {
-                    string pszPozice = frmJinaPozice.szPozice;
-                    string pszbox = frmJinaPozice.szBox;
-                    string pszCisloZb = frmJinaPozice.szCisloZb;
-                    string pszNazev = frmJinaPozice.szNazevZb;
-                    string pszKodZb = frmJinaPozice.szKodZb;
-                    double pfPocetZb = frmJinaPozice.fPocetZb;
-                    string pszSarzeZb = frmJinaPozice.szSarzeZb;
-
                     // Action 23 records a pallet found somewhere else, using all the values
                     // entered in the dialog. Nothing is sent if the dialog is left with anything
                     // but OK.
                     wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(nIDUser, nIDBht, m_nIDTask, 23, 1, m_nIDInventura,
-                        pszPozice, pszbox, pszCisloZb, pfPocetZb, pszSarzeZb, "", "", pszKodZb, 0, 0, 0, 0, 0, 0,
+                        frmPoz.szPozice, frmPoz.szBox, frmPoz.szCisloZb, frmPoz.fPocetZb, frmPoz.szSarzeZb, "", "", frmPoz.szKodZb, 0, 0, 0, 0, 0, 0,
                         ref szOutNazev, ref szOutPozice, ref szOutCislo, ref szOutNazev2, ref szOutDatumDokl, ref szOutCisloRef, ref szOutZkratMeny,
                         ref nOutIDInv, ref szOutKodZboz, ref nOutKod, ref nIDTaskDoklad, ref nOutJ, ref nOutIDPol, ref fOutPocet, ref nOutJ, ref nOutJ, ref nOutJ, ref nOutJ, ref nRetCode);
 
@@ -1073,7 +1065,7 @@ namespace CyteNor
                         }
                     }
                 }
-                frmJinaPozice.Dispose();
+                frmPoz.Dispose();
             }
             catch (System.Exception er)
             {

@@ -88,12 +88,12 @@ namespace CyteNor
                 String sKod1 = "";
                 String sKod2 = e.ScannerCode;
 
-                // Only characters that JeCislo accepts are kept. For example, "AB-12#3" becomes
+                // Only characters that JeZnakKodu accepts are kept. For example, "AB-12#3" becomes
                 // "AB-123". An empty scan is still sent as an empty code. A null ScannerCode
                 // throws and lands in the catch.
                 for (int i = 0; i < sKod2.Length; i++)
                 {
-                    if (JeCislo(sKod2.Substring(i, 1)))
+                    if (JeZnakKodu(sKod2.Substring(i, 1)))
                         sKod1 += sKod2.Substring(i, 1);
                 }
 
@@ -256,7 +256,7 @@ namespace CyteNor
             var sKodKontrola = this.txtKod.Text;
             for (var i = 0; i < sKodKontrola.Length; i++)
             {
-                if (JeCislo(sKodKontrola.Substring(i, 1)))
+                if (JeZnakKodu(sKodKontrola.Substring(i, 1)))
                     sKodTemp += sKodKontrola.Substring(i, 1);
             }
 
@@ -313,11 +313,11 @@ namespace CyteNor
             }
         }
         /// <summary>
-        /// Despite the name, this returns true for any string containing at least one ASCII letter,
+        /// This returns true for any string containing at least one ASCII letter,
         /// digit, or one of _ \ + - space . / % ( ) ,. Callers pass single characters, so anything
         /// outside the set, including accented letters, is dropped.
         /// </summary>
-        public static bool JeCislo(String szRetezec)
+        public static bool JeZnakKodu(String szRetezec)
         {
             Regex oRegex = new Regex(@"[a-zA-Z_0-9\\+\-\ \.\/\%\(\)\,]");
             return oRegex.IsMatch(szRetezec);

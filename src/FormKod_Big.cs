@@ -83,12 +83,12 @@ namespace CyteNor
                 String sKod1 = "";
                 String sKod2 = e.ScannerCode;
 
-                // Only characters that JeCislo accepts are kept. For example, "AB-12#3" is sent as
+                // Only characters that JeZnakKodu accepts are kept. For example, "AB-12#3" is sent as
                 // "AB-123". An empty scan is still sent as an empty code. A null ScannerCode
                 // throws and ends in the catch.
                 for (int i = 0; i < sKod2.Length; i++)
                 {
-                    if (JeCislo(sKod2.Substring(i, 1)))
+                    if (JeZnakKodu(sKod2.Substring(i, 1)))
                         sKod1 += sKod2.Substring(i, 1);
                 }
 
@@ -250,7 +250,7 @@ namespace CyteNor
             var sKodKontrola = this.txtKod.Text;
             for (var i = 0; i < sKodKontrola.Length; i++)
             {
-                if (JeCislo(sKodKontrola.Substring(i, 1)))
+                if (JeZnakKodu(sKodKontrola.Substring(i, 1)))
                     sKodTemp += sKodKontrola.Substring(i, 1);
             }
 
@@ -311,7 +311,7 @@ namespace CyteNor
         /// - space . / % ( ) ,. Callers pass one character at a time, so accented letters and other
         /// characters are dropped.
         /// </summary>
-        public static bool JeCislo(String szRetezec)
+        public static bool JeZnakKodu(String szRetezec)
         {
             Regex oRegex = new Regex(@"[a-zA-Z_0-9\\+\-\ \.\/\%\(\)\,]");
             return oRegex.IsMatch(szRetezec);

@@ -761,13 +761,13 @@ namespace CyteNor
                         m_szNewKod = "";
 
                         string szEAN = "";
-                        // Only characters matched by JeCislo are kept in the code. Example: a scan
+                        // Only characters matched by JeZnakKodu are kept in the code. Example: a scan
                         // containing a control separator between "ABC" and "12" is sent as
                         // "ABC12".
                         string szData = e.ScannerCode;
                         for (int i = 0; i < szData.Length; i++)
                         {
-                            if (JeCislo(szData.Substring(i, 1)))
+                            if (JeZnakKodu(szData.Substring(i, 1)))
                                 szEAN += szData.Substring(i, 1);
                         }
 
@@ -2192,7 +2192,7 @@ namespace CyteNor
 		/// True when the string contains at least one letter, digit, underscore or one of + - space
 		/// . / % ( ) , characters. It is used on single characters to filter scanned codes.
 		/// </summary>
-		public static bool JeCislo(string szRetezec)
+		public static bool JeZnakKodu(string szRetezec)
 		{
 			Regex r = new Regex(@"[a-zA-Z_0-9\\+\-\ \.\/\%\(\)\,]");
 			return  r.IsMatch(szRetezec);

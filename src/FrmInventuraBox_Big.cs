@@ -770,11 +770,11 @@ namespace CyteNor
                         szEAN = "";
 
                         szData = e.ScannerCode;
-                        // Characters outside the JeCislo set are dropped from the scanned code
+                        // Characters outside the JeZnakKodu set are dropped from the scanned code
                         // before it goes to the service. For example, a scan containing a control
                         // character is sent without that character.
                         for (i = 0; i < szData.Length; i++)
-                            if (JeCislo(szData.Substring(i, 1)) == true)
+                            if (JeZnakKodu(szData.Substring(i, 1)) == true)
                                 szEAN += szData.Substring(i, 1);
 
                         wsTerminal.WebServiceTerminal.BHTInventuraBox_V2(frmInventura.nIDUser,
@@ -2127,7 +2127,7 @@ namespace CyteNor
         /// handler calls it one character at a time, so in effect it acts as a per-character
         /// filter.
         /// </summary>
-        public static bool JeCislo(string szRetezec)
+        public static bool JeZnakKodu(string szRetezec)
         {
             System.Text.RegularExpressions.Regex rX;
 

@@ -694,9 +694,7 @@ namespace CyteNor
 				}
 				catch(Exception e)
 				{
-					string sError;
-					sError="FillComboSkoda zachycena chyba:"+e.Message;
-					MessageBox.Show(sError," FillComboSkoda");
+					MessageBox.Show("FillComboSkoda zachycena chyba:"+e.Message," FillComboSkoda");
 				}
 			}
 			finally

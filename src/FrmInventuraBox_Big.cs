@@ -636,7 +636,6 @@ namespace CyteNor
                 System.Data.DataRow drSkoda;
                 string path;
                 object obj;
-                string errorString;
 
                 try
                 {
@@ -696,8 +695,7 @@ namespace CyteNor
                 }
                 catch (Exception e)
                 {
-                    errorString = "FillComboSkoda zachycena chyba:" + e.Message;
-                    System.Windows.Forms.MessageBox.Show(errorString, " FillComboSkoda");
+                    System.Windows.Forms.MessageBox.Show("FillComboSkoda zachycena chyba:" + e.Message, " FillComboSkoda");
                 }
             }
             finally

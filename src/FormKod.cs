@@ -28,7 +28,7 @@ namespace CyteNor
 
         /// <summary>
         /// The scanner handler is attached before InitializeComponent and removed only in
-        /// FormKod_Big_Closed. Every instance therefore has to be closed to detach from the shared
+        /// FormKod_Closed. Every instance therefore has to be closed to detach from the shared
         /// scanner.
         /// </summary>
         public FormKod(IScanner scanner, TerminalWebService wsTerminalService)

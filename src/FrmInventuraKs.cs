@@ -222,7 +222,7 @@ namespace CyteNor
         {
           _scanner.ErrorBeep();
           MessageBox.Show(m_cisChyba.GetErrText(nExec));
-          // Per the existing comment, 73 means everything is done. The form's result is set to OK,
+          // 73 means everything is done. The form's result is then set to OK,
           // while other codes leave it unchanged.
           if (nExec == 73) // vše hotovo
           {

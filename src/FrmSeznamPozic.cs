@@ -147,11 +147,10 @@ namespace CyteNor
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
 			ListView.SelectedIndexCollection lvSelected = lstSeznamPozic.SelectedIndices;
-			foreach (Object olvIndexer in lvSelected)
+			foreach (int nIndex in lvSelected)
 			{
-				int i1=(int)olvIndexer;
-				this.PoziceId = (int)this._lstPozice[i1];				
-				this.NazevPozice = lstSeznamPozic.Items[i1].SubItems[1].Text;
+				this.PoziceId = (int)this._lstPozice[nIndex];				
+				this.NazevPozice = lstSeznamPozic.Items[nIndex].SubItems[1].Text;
 				break;
 			}
 			if (this.PoziceId != 0)
